@@ -1,0 +1,21 @@
+using ZalmeTor.Source;
+using CoreAnimation;
+
+namespace ZalmeTor.Source
+{
+    /// <summary>
+    /// Start is 0, so a default GameState value is Start.
+    /// </summary>
+    public enum GameState
+    {
+        Start,
+        Pause,
+        Stop
+    }
+
+    public enum ResolutionType
+    {
+        Desktop,
+        Mobile
+    }
+  }

@@ -1,0 +1,26 @@
+namespace ZalmeTor.Source
+{
+    public class ResolutionSize
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+        public string ImageSource { get; set; }
+        public bool IsEnabled { get; set; }
+        public ResolutionType Type { get; set; }
+        public ResolutionSize() { }
+        public ResolutionSize(int id, string name, string desc, float width, float height, string source, bool enable = true)
+        {
+            ID = id;
+            Name = name;
+            Width = width;
+            Height = height;
+            Description = desc;
+            ImageSource = source;
+            IsEnabled = enable;
+            Type = width >= height ? ResolutionType.Landscape : ResolutionType.Portrait;
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Windows.Media;
+using ZalmeTor.Source;
+
+
+namespace ZalmeTor.Xml
+{
+    /// <summary>
+    /// Settings model for a link control. Every value type is nullable, so null means "not set" and
+    /// is kept apart from an explicit false or zero. This class holds the same member set as OnOff,
+    /// CheckBox and Button, so a change to one usually needs matching changes in the others.
+    /// </summary>
+    public class Link : Control
+    {
+        /// <summary>
+        /// Unset flags stay null rather than false, which lets a load tell "absent" from "turned
+        /// off".
+        /// </summary>
+        public bool? RenderBackground { get; set; }
+        public bool? RenderBorder { get; set; }
+        public bool? RenderCaption { get; set; }
+        public bool? ToggleButton { get; set; }
+        public bool? PressActionRunOnce { get; set; }
+        public bool? BackgroundWidthEnable { get; set; }
+        public bool? BackgroundHeightEnable { get; set; }
+        public bool? ToggleFlipVertically { get; set; }
+        public bool? ToggleFlipHorizontally { get; set; }
+        public float? HoverScale { get; set; }
+        public float? BackgroundWidth { get; set; }
+        public float? BackgroundHeight { get; set; }
+        public float? BackgroundRotation { get; set; }
+        public float? BorderThickness { get; set; }
+        public float? FontSize { get; set; }
+        public float? HoverFontSize { get; set; }
+        /// <summary>
+        /// The nullable System.Windows.Media.Color keeps an unset colour distinct from a real
+        /// colour such as transparent black.
+        /// </summary>
+        public Color? Color { get; set; }
+        public Color? HoverColor { get; set; }
+        public Color? ToggleColor { get; set; }
+        public Color? ToggleHoverColor { get; set; }
+        public Color? BorderColor { get; set; }
+        public Color? CaptionColor { get; set; }
+        public Color? CaptionHoverColor { get; set; }
+        public Color? CaptionToggleColor { get; set; }
+        public Color? CaptionToggleHoverColor { get; set; }
+        public string Blend { get; set; }
+        public string HoverBlend { get; set; }
+        public string BlendFunction { get; set; }
+        public string Texture { get; set; }
+        public string HoverTexture { get; set; }
+        public string Shader { get; set; }
+        public string Group { get; set; }
+        public string Action { get; set; }
+        public string PressAction { get; set; }
+        public string SoundClick { get; set; }
+        public string BackgroundMargin { get; set; }
+        public string BackgroundAlignment { get; set; }
+        public string ToggleBlend { get; set; }
+        public string ToggleHoverBlend { get; set; }
+        public string ToggleTexture { get; set; }
+        public string ToggleHoverTexture { get; set; }
+        public string ToggleAction { get; set; }
+        public string CaptionMargin { get; set; }
+        public string CaptionAlignment { get; set; }
+        public string TextAlignment { get; set; }
+        public string String { get; set; }
+        public string ToggleString { get; set; }
+        public string CaptionVariable { get; set; }
+        /// <summary>
+        /// The constructor stamps the kind of control onto the shared BaseType field, so code that
+        /// sees only a Control can still tell which model it holds.
+        /// </summary>
+        public Link()
+        {
+            BaseType = ControlType.Link;
+        }
+    }
+}
