@@ -22,7 +22,7 @@ namespace Updater
                 {
                     foreach (System.Diagnostics.Process p in System.Diagnostics.Process.GetProcesses())
                     {
-                        if (p.ProcessName.Contains("Evnebex"))
+                        if (p.ProcessName.Contains("GalraNo"))
                         {
                             // Ending the running application first lets its files be overwritten
                             // by the extraction.
