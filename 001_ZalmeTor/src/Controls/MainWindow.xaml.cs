@@ -96,7 +96,7 @@ namespace ZalmeTor.Controls
 
             switch (item.ItemType)
             {
-                case FlowChartItemType.StartPointer:
+                case FlowChartItemType.StartPoint:
                     // A null Data shows as empty text.
                     tbxActNameAc.Text = item.Data?.ToString();
                     expStartPoint.Visibility = Visibility.Visible;

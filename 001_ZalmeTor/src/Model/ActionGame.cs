@@ -90,7 +90,7 @@ namespace ZalmeTor.Model
                     // Action nodes in the chart take the current name, which may differ from the
                     // name in the snapshot.
                     foreach (var item in FlowItems)
-                        if (item.Type == FlowChartItemType.Action) item.Data = Name;
+                        if (item.Type == FlowChartItemType.StartPoint) item.Data = Name;
                 }
 
             }

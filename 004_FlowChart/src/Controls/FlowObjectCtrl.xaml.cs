@@ -164,11 +164,11 @@ namespace FlowChart.Controls
                 Connector source = c.Sink;
                 Connector sink = c.Source;
 
-                // A link is dropped when its Sink end is not an In connector, the two ends differ
+                // A link is dropped when its Sink end is not a Variable connector, the two ends differ
                 // in group, or the Source code is 2 or more and the Sink code matches it neither
                 // exactly nor by hundreds. For example, Sink 305 fits Source 305 or 300, and
                 // Source codes 0 and 1 accept any code.
-                if (source.CType != ConnectorType.In || source.GroupID != sink.GroupID
+                if (source.CType != ConnectorType.Variable || source.GroupID != sink.GroupID
                     || (sink.Code >= 2 && source.Code != sink.Code && source.Code / 100 * 100 != sink.Code))
                 {
                     source.Connections.Remove(c);

@@ -15,7 +15,7 @@ namespace FlowChart.Source
         /// Walks up the visual tree and returns obj itself if it is already a T. Returns null when
         /// obj is not a DependencyObject or no ancestor is a T.
         /// </summary>
-        public static T FindParent<T>(object obj) where T : DependencyObject
+        public static T FindParent<T>(this object obj) where T : DependencyObject
         {
             DependencyObject parentDependencyObject = obj as DependencyObject;
 
@@ -41,7 +41,7 @@ namespace FlowChart.Source
         /// Depth-first: each match is yielded before its own descendants, in child order. The
         /// controls rely on this order to index their connectors. A null root yields nothing.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject depObj) where T : DependencyObject
         {
             if (depObj != null)
             {
