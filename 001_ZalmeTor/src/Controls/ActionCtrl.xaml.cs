@@ -2123,7 +2123,7 @@ namespace ZalmeTor.Controls
 
             if (CODAParser.Variables != null)
             {
-                foreach (Variable variable in CODAParser.Variables)
+                foreach (RenleNex.Variable variable in CODAParser.Variables)
                     codeEditor.AddCSharpLocalVariableKeyword(variable.Name);
             }
         }
@@ -2333,7 +2333,7 @@ namespace ZalmeTor.Controls
             if (asset != null) return asset.AssetType;
             else
             {
-                Variable variable = CODAParser.Variables?.FirstOrDefault(p => p.Name == word);
+                RenleNex.Variable variable = CODAParser.Variables?.FirstOrDefault(p => p.Name == word);
                 if (variable != null) return variable.VType;
                 else
                 {

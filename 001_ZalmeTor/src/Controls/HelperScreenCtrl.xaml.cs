@@ -7,7 +7,6 @@ using System.Windows.Controls;
 
 using ZalmeTor.Model;
 using ZalmeTor.Source;
-using ZalmeTor.Source.Serializer;
 
 namespace ZalmeTor.Controls
 {

@@ -8,11 +8,7 @@ namespace ZalmeTor.Controls
     using ZalmeTor.Model;
     using System.Linq;
     using ZalmeTor.Source;
-    using LoadingIndicator.WPF;
-    using SharpDX;
     using CA3DCLR;
-    using CodeEditor;
-    using ZalmeTor.UserControls.TimeLine;
     using System.Windows.Threading;
 
     /// <summary>

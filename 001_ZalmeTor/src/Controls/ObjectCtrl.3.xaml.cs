@@ -1,11 +1,10 @@
-using ZalmeTor.Dialog;
 using ZalmeTor.Model;
 using ZalmeTor.Source;
 using ZalmeTor.UserControls;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static CA3DCLR;
+using CA3DCLR;
 
 namespace ZalmeTor.Controls
 {

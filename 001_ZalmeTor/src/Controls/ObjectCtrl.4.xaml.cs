@@ -4,15 +4,9 @@ using System.Linq;
 
 using ZalmeTor.Source;
 using ZalmeTor.Model;
-using ZalmeTor.Model.Win;
-using ZalmeTor.Controls.Properties;
-using ZalmeTor.Controls.Sceenes.Areas;
-using ZalmeTor.Controls.Win;
 using System.Windows.Controls;
 using System.Windows;
 using ZalmeTor.UserControls;
-using ZalmeTor.Controls.Folders;
-using ZalmeTor.Controls.Sceenes;
 using CA3DCLR;
 
 namespace ZalmeTor.Controls

@@ -4,18 +4,12 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using ZalmeTor.Source;
 using CA3DCLR;
-using CA3D_EDI;
 using System.Windows.Threading;
 using ZalmeTor.Model;
 using ZalmeTor.UserControls;
-using static CA3DCLR.CA3DNA;
-using static CA3DCLR.EDITOR3D;
-using static CA3DCLR.MAIN3D;
-using static CA3DCLR.CA3DPAK;
 using ZalmeTor.Windows;
 using Newtonsoft.Json;
 using System.Windows.Media.Animation;
-using CA3DCLR.Collect;
 using System.Windows.Media.Effects;
 
 namespace ZalmeTor.Controls

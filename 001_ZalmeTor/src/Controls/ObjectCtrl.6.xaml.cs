@@ -1,7 +1,5 @@
-using ZalmeTor.Helpers;
 using ZalmeTor.Model;
 using ZalmeTor.Source;
-using ZalmeTor.Source.Command;
 using ZalmeTor.UserControls;
 using CA3DCLR;
 using System;
@@ -11,12 +9,8 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Windows.Media.Imaging;
-using ZalmeTor.Model.Together;
-using ZalmeTor.Configuration;
 using Newtonsoft.Json;
 using System.ComponentModel;
-using ZalmeTor.Helpers.Property;
-using CCodeEditor;
 
 namespace ZalmeTor.Controls
 {

@@ -15,21 +15,6 @@ namespace ZalmeTor.Controls
     public partial class ObjectCtrl : UserControl
     {
 
-        #region PRIVATE AND PUBLIC METHODS AND PROPERTIES
-
-        ObjectGame obj;
-        MainWindow wnd;
-        bool Editing;
-        bool multiple = false;
-
-        CA3D_SPLINE spline;
-        CA3D_CONTROLLER controller;
-        ObjectType type;
-        CA3D_MATERIAL_MESH SelectedMaterial;
-        List<Asset> CtrlObjectList = new List<Asset>();
-     
-        #endregion
-
         #region PRIVATE METHODS
 
         /// <summary>

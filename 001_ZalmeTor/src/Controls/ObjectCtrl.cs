@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ZalmeTor.UserControls;
-using ZalmeTor.Repository;
 using Microsoft.Win32;
-using CA3D;
 namespace ZalmeTor.Controls
 {
     /// <summary>

@@ -1,7 +1,6 @@
 namespace ZalmeTor.Controls
 {
     using CA3DCLR;
-    using ZalmeTor.Class;
     using ZalmeTor.Model;
     using ZalmeTor.Source;
     using ZalmeTor.UserControls;

@@ -9,8 +9,6 @@ using ZalmeTor.Source;
 using FlowChart.Controls;
 using Application = System.Windows.Application;
 using ZalmeTor.Model;
-using keyboard = CA3DCLR.CA3D_INPUTKEYBOARD;
-using mouse = CA3DCLR.CA3D_INPUTMOUSE;
 using CCodeEditorLib;
 
 namespace ZalmeTor.Controls
@@ -750,7 +748,7 @@ namespace ZalmeTor.Controls
             return Resolutions.Where(p => p.Width == width && p.Height == height).FirstOrDefault();
         }
 
-        public void SetResolution(ResolutionSize resolution, bool custom)
+        public void SetResolution(ResolutionSize resolution, bool custom = true)
         {
             if (Scene == SceneState.Game) return;
 

@@ -10,6 +10,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
+using Button = System.Windows.Controls.Button;
+using Keyboard = System.Windows.Input.Keyboard;
 
 
 namespace ZalmeTor.Controls

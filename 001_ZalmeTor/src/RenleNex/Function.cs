@@ -1,6 +1,5 @@
 using ZalmeTor.Model;
 using ZalmeTor.Source;
-using CodeEditor.CLang;
 using System;
 using System.Collections.Generic;
 

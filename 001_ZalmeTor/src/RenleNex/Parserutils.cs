@@ -1,7 +1,6 @@
 using CCodeEditorLib.Source;
 using ZalmeTor.Model;
 using ZalmeTor.Source;
-using CodeEditor.CLang;
 using System;
 using System.Collections.Generic;
 using System.Linq;

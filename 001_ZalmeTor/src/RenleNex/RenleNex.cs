@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using CoreAnimation;
 using ZalmeTor.Source;
 using ZalmeTor.Controls;
 using Newtonsoft.Json;

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Media.Media3D;
 using ZalmeTor.RenleNex;
 using System.Windows.Controls;
-using CoreAnimation;
 using ZalmeTor.Windows;
 
 namespace ZalmeTor.Source

@@ -1,5 +1,4 @@
 using ZalmeTor.Source;
-using CoreAnimation;
 
 namespace ZalmeTor.Source
 {

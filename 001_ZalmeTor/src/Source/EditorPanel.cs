@@ -3,7 +3,6 @@ using System.Resources;
 
 using ZalmeTor.Windows;
 using ZalmeTor.Controls;
-using ZalmeTor.Controls.Preview;
 
 using ZalmeTor.Source;
 using ZalmeTor.Model;
@@ -13,7 +12,6 @@ using Newtonsoft.Json;
 using System.IO.Compression;
 using System.Windows.Media.Media3D;
 using System.Management;
-using CoreAnimation;
 
 namespace ZalmeTor.Source
 {

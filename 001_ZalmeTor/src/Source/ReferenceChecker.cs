@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using ZalmeTor.Model;
-using ZalmeTor.Logic;
 using ZalmeTor.Windows;
 using CCodeEditorLib.Source;
 

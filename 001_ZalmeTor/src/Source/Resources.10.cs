@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ca3D.EngGame;
-using Ca3D.CACode;
 using ZalmeTor;
 using System.Windows;
 using ZalmeTor.Properties;

@@ -1,9 +1,6 @@
-using CA3D;
-using CodeEditorLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZalmeTor.Helper;
 using ZalmeTor.Model;
 using Microsoft.Win32;
 
@@ -16,7 +13,7 @@ namespace ZalmeTor.Source
         /// idx. Global resources ignore lidx. Screen controls use lidx to pick the screen, and
         /// level objects use it to pick the level. Any type not listed here opens nothing.
         /// </summary>
-        public void DisplayObject(ResourceType type, int idx, int lidx)
+        public void DisplayObject(ResourceType type, int idx, int lidx = -1)
         {
             switch (type)
             {

@@ -2,17 +2,16 @@ using CA3DCLR;
 using ZalmeTor.RenleNex;
 using ZalmeTor.Controls;
 using ZalmeTor.Model;
-using CodeEditor;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Media;
+using Variable = ZalmeTor.Model.Variable;
 
 namespace ZalmeTor.Source
 {
-    [Serializable]
-    public class Resources
+    public partial class Resources
     {
         
         /// <summary>

@@ -1,10 +1,9 @@
-using CCore;
 using ZalmeTor.Model;
-using ZalmeTor.Model.Screen;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace ZalmeTor.Source
 {

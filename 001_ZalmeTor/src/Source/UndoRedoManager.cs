@@ -1,5 +1,4 @@
 using ZalmeTor.Model;
-using ZalmeTor.Model.Screen;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using ZalmeTor.Model;
-using ZalmeTor.Model.General;
 using Newtonsoft.Json;
 using System;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using ZalmeTor.Controls.SceneCtrl;
 using ZalmeTor.Source;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 

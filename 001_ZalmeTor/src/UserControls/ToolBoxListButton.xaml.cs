@@ -1,5 +1,4 @@
 using ZalmeTor.Model;
-using ZalmeTor.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Collections.Generic;
 using ZalmeTor.Source;
-using CCodeEditorLib.Document;
 
 namespace ZalmeTor.Xml
 {

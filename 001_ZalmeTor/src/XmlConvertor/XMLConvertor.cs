@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using ZalmeTor.Form;
 using ZalmeTor.Source;
 using System.Text;
 using System.Data;
