@@ -565,10 +565,11 @@ namespace CA3DCLR
         /// <summary>
         /// Any exception, including access violations from native code allowed by the attribute, is
         /// turned into the -1 failure result. The caller cannot tell a thrown failure from the
-        /// engine itself returning -1.
+        /// engine itself returning -1. load_data is true unless the asset's data (a sound file's
+        /// sound) is to be loaded later.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
-        public unsafe int Load_CA3D(int idx, int sidx, int type, string filepath, bool load_data)
+        public unsafe int Load_CA3D(int idx, int sidx, int type, string filepath, bool load_data = true)
         {
             int r_res = -1;
 

@@ -1,0 +1,447 @@
+// Stand-in of the native CA3D engine: keeps the engine's state in memory and renders nothing.
+// This file holds the state, the item tables, the record copying and the engine's files; the
+// entry points that CA3DCLR calls are in the other Module1.*.cs files.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using Bag = System.Collections.Generic.Dictionary<string, object>;
+
+namespace CA3DCLR
+{
+    /// <summary>
+    /// One slot of an engine table. Fields holds the item's record under the record's field names
+    /// (a nested record is a Bag, a list or array is a List&lt;object&gt;). Extra holds what the
+    /// engine keeps beside the record: level textures, file variables, collision planes, texels,
+    /// script code and the like.
+    /// </summary>
+    [Serializable]
+    class Item
+    {
+        public int Type;
+        public string Name;
+        public bool Referenced;
+        /// <summary>
+        /// A deleted item keeps its slot and data, so the indexes after it stay valid and an undo
+        /// can restore it.
+        /// </summary>
+        public bool Deleted;
+        public Bag Fields = new Bag();
+        public Bag Extra = new Bag();
+    }
+
+    /// <summary>
+    /// Everything a game is made of; the game-items file is this object.
+    /// </summary>
+    [Serializable]
+    class State
+    {
+        /// <summary>
+        /// One table per kind of item and owner, keyed "kind:owner" (see Module1.Key).
+        /// </summary>
+        public Dictionary<string, List<Item>> Tables = new Dictionary<string, List<Item>>();
+        /// <summary>
+        /// The game record (CA3D_GAME fields), with the name, speed and sizes set one by one.
+        /// </summary>
+        public Bag Game = new Bag();
+        public float Width = 1280.0f;
+        public float Height = 720.0f;
+        public float CameraSpeed = 1.0f;
+        public List<object> DefaultCameras = new List<object>();
+    }
+
+    public static unsafe partial class Module1
+    {
+        /// <summary>
+        /// The engine's item kinds; the numbers are the type codes the editor passes.
+        /// </summary>
+        static class Kind
+        {
+            public const int Material = 109, Font = 201, Language = 202, GameString = 203, Texture = 204,
+                SoundFile = 205, Variable = 206, List = 207, File = 208, VideoFile = 209,
+                Keyboard = 301, Mouse = 302,
+                Text = 401, Image = 402, Button = 403, ProgressBar = 404, JoystickButton = 405, SoundCtrl = 406,
+                ViewBox = 407, TextBox = 408, Animate2D = 409, Timer2D = 410, Slider = 411, ListBox = 412,
+                ComboBox = 413, VideoCtrl = 414,
+                Screen = 500,
+                SoundBox = 601, Area = 602, ParticleSystem = 603, Billboard = 604, Elf = 605, Camera = 606,
+                StaticMesh = 607, Light = 608, Aura = 610, Group = 612, AnimateMesh = 614, Animate = 615,
+                Controller = 616, Timer = 617, WheeledVehicle = 618, SkyBox = 619, SkyDome = 620, Line = 621,
+                Water = 623, Human = 624, PostProcess = 625, Spline = 626,
+                Level = 700, Action = 801, Shader = 802;
+        }
+
+        static State state = new State();
+        static readonly List<object> selectedObjects = new List<object>();
+        static readonly List<object> selectedControls = new List<object>();
+        static int currentScreen;
+        static int currentLevel;
+        static int renderState;
+        static string assetDirectory = "";
+
+        /// <summary>
+        /// The record field that holds the length of each list the engine keeps in a record
+        /// (screen children and inputs, view-box children).
+        /// </summary>
+        static readonly Dictionary<string, string> Counts = new Dictionary<string, string>
+        {
+            { "childs", "childc" }, { "keyboa", "keycou" }, { "mouses", "moucou" }, { "timers", "timcou" }, { "animes", "animac" }
+        };
+
+        const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        #region TABLES
+
+        /// <summary>
+        /// Inputs (301-304) and controls (401-414) belong to a screen and objects (601-632) to a
+        /// level; every other kind is project-wide, whatever owner is passed.
+        /// </summary>
+        static string Key(int type, int owner)
+        {
+            bool owned = (type > 300 && type < 500) || (type > 600 && type < 700);
+            return type + ":" + (owned ? owner : -1);
+        }
+
+        static List<Item> Table(int type, int owner)
+        {
+            string key = Key(type, owner);
+            if (!state.Tables.TryGetValue(key, out List<Item> table)) state.Tables[key] = table = new List<Item>();
+            return table;
+        }
+
+        /// <summary>
+        /// The item in slot idx, deleted or not, or null for a slot that is empty or out of range.
+        /// </summary>
+        static Item Slot(int type, int idx, int owner)
+        {
+            return state.Tables.TryGetValue(Key(type, owner), out List<Item> table) && idx >= 0 && idx < table.Count ? table[idx] : null;
+        }
+
+        static Item Find(int type, int idx, int owner)
+        {
+            Item item = Slot(type, idx, owner);
+            return item != null && !item.Deleted ? item : null;
+        }
+
+        /// <summary>
+        /// The item in slot idx, made (and the table grown) when missing.
+        /// </summary>
+        static Item At(int type, int idx, int owner)
+        {
+            List<Item> table = Table(type, owner);
+            while (table.Count <= idx) table.Add(null);
+            return table[idx] ?? (table[idx] = new Item { Type = type });
+        }
+
+        static int Add(int type, int owner, Item item = null)
+        {
+            List<Item> table = Table(type, owner);
+            table.Add(item ?? new Item { Type = type });
+            return table.Count - 1;
+        }
+
+        static void Delete(int type, int idx, int owner)
+        {
+            Item item = Find(type, idx, owner);
+            if (item != null) item.Deleted = true;
+        }
+
+        /// <summary>
+        /// The live items of the kinds first to last that belong to owner.
+        /// </summary>
+        static IEnumerable<Bag> Live(int first, int last, int owner, string ownerField)
+        {
+            for (int type = first; type <= last; type++)
+            {
+                if (!state.Tables.TryGetValue(Key(type, owner), out List<Item> table)) continue;
+                for (int i = 0; i < table.Count; i++)
+                {
+                    if (table[i] != null && !table[i].Deleted) yield return new Bag { { "type", type }, { "index", i }, { ownerField, owner } };
+                }
+            }
+        }
+
+        /// <summary>
+        /// Changes the list kept under field (made when missing) and, for a counted list, its
+        /// count field. Does nothing when there is no item.
+        /// </summary>
+        static void Edit(Bag bag, string field, Action<List<object>> edit)
+        {
+            if (bag == null) return;
+            if (!(bag.TryGetValue(field, out object value) && value is List<object> list)) bag[field] = list = new List<object>();
+            edit(list);
+            if (Counts.TryGetValue(field, out string count)) bag[count] = list.Count;
+        }
+
+        /// <summary>
+        /// The list kept under field, or an empty one when there is none.
+        /// </summary>
+        static List<object> Entries(Bag bag, string field) => bag != null && bag.TryGetValue(field, out object value) && value is List<object> list ? list : new List<object>();
+
+        static void Move(List<object> list, int from, int to)
+        {
+            object entry = list[from];
+            list.RemoveAt(from);
+            list.Insert(to, entry);
+        }
+
+        static bool Is(object entry, int type, int index)
+        {
+            Bag bag = (Bag)entry;
+            return (int)bag["type"] == type && (int)bag["index"] == index;
+        }
+
+        static Bag Vector(float x, float y, float z)
+        {
+            return new Bag { { "x", x }, { "y", y }, { "z", z } };
+        }
+
+        #endregion
+
+        #region RECORDS
+
+        /// <summary>
+        /// Turns a record into the engine's form: a Bag of its fields by name, lists and arrays
+        /// into List&lt;object&gt;, values as they are. A derived field hides a base field of the
+        /// same name.
+        /// </summary>
+        static object ToBag(object value)
+        {
+            if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum) return value;
+            if (value is IEnumerable list) return list.Cast<object>().Select(ToBag).ToList();
+            Bag bag = new Bag();
+            for (Type t = value.GetType(); t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Declared))
+                {
+                    if (!bag.ContainsKey(f.Name)) bag[f.Name] = ToBag(f.GetValue(value));
+                }
+            }
+            return bag;
+        }
+
+        /// <summary>
+        /// Writes the fields found in bag into the record, in place; fields the bag lacks keep
+        /// their value.
+        /// </summary>
+        static void Fill(object record, Bag bag)
+        {
+            HashSet<string> seen = new HashSet<string>();
+            for (Type t = record.GetType(); t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Declared))
+                {
+                    if (seen.Add(f.Name) && bag.TryGetValue(f.Name, out object value)) f.SetValue(record, Make(value, f.FieldType));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Makes a value of the given type from the engine's form of it.
+        /// </summary>
+        static object Make(object value, Type type)
+        {
+            if (value is Bag bag)
+            {
+                object record = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : FormatterServices.GetUninitializedObject(type);
+                Fill(record, bag);
+                return record;
+            }
+            if (value is List<object> list)
+            {
+                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                IList made = type.IsArray ? Array.CreateInstance(element, list.Count) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < list.Count; i++)
+                {
+                    if (type.IsArray) made[i] = Make(list[i], element);
+                    else made.Add(Make(list[i], element));
+                }
+                return made;
+            }
+            return value == null || type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type);
+        }
+
+        /// <summary>
+        /// Replaces the content of a caller's List&lt;T&gt; with the given entries.
+        /// </summary>
+        static void Assign(object list, IEnumerable<object> entries)
+        {
+            IList target = (IList)list;
+            Type element = list.GetType().GetGenericArguments()[0];
+            target.Clear();
+            foreach (object entry in entries) target.Add(Make(entry, element));
+        }
+
+        static T Copy<T>(T value)
+        {
+            using (MemoryStream stream = new MemoryStream())
+            {
+                BinaryFormatter formatter = new BinaryFormatter();
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
+        /// <summary>
+        /// Stores a record in slot idx of the kind's table for owner sidx; a negative idx adds a new
+        /// slot. The record's fields replace the stored ones. Returns the slot's index.
+        /// </summary>
+        public static int UpdateItem(int type, int idx, int sidx, object record)
+        {
+            if (idx < 0) idx = Add(type, sidx);
+            Bag fields = At(type, idx, sidx).Fields;
+            foreach (KeyValuePair<string, object> field in (Bag)ToBag(record)) fields[field.Key] = field.Value;
+            return idx;
+        }
+
+        /// <summary>
+        /// Fills the caller's record with the stored one; an empty or deleted slot leaves it as it
+        /// is.
+        /// </summary>
+        public static void GetItem(int type, int idx, int sidx, object record)
+        {
+            Item item = Find(type, idx, sidx);
+            if (item != null) Fill(record, item.Fields);
+        }
+
+        /// <summary>
+        /// Sets one field of a stored record, or with subfield one field of the record held in it
+        /// (for example "positi" and "x").
+        /// </summary>
+        public static void UpdateItemField(int type, int idx, int sidx, string field, string subfield, object value)
+        {
+            Bag fields = At(type, idx, sidx).Fields;
+            if (subfield == null)
+            {
+                fields[field] = ToBag(value);
+                return;
+            }
+            if (!(fields.TryGetValue(field, out object held) && held is Bag part)) fields[field] = part = new Bag();
+            part[subfield] = ToBag(value);
+        }
+
+        #endregion
+
+        #region FILES
+
+        static void Write(string file, object data)
+        {
+            using (FileStream stream = File.Create(file))
+            {
+                new BinaryFormatter().Serialize(stream, data);
+            }
+        }
+
+        static T Read<T>(string file)
+        {
+            using (FileStream stream = File.OpenRead(file))
+            {
+                return (T)new BinaryFormatter().Deserialize(stream);
+            }
+        }
+
+        static string Text(char* s) => s == null ? null : new string(s);
+
+        /// <summary>
+        /// Sets the folder that SaveAll writes the asset files to.
+        /// </summary>
+        public static void SaveInit(char* str) => assetDirectory = Text(str);
+
+        /// <summary>
+        /// Writes every named item to its asset file, "folder + name + .cast".
+        /// </summary>
+        public static void SaveAll()
+        {
+            foreach (Item item in state.Tables.Values.SelectMany(t => t))
+            {
+                if (item != null && !item.Deleted && item.Name != null) Write(assetDirectory + item.Name + ".cast", item);
+            }
+        }
+
+        public static void Save(int idx, int sidx, int type, char* filepath)
+        {
+            Item item = Find(type, idx, sidx);
+            if (item != null) Write(Text(filepath) + item.Name + ".cast", item);
+        }
+
+        /// <summary>
+        /// Reads an asset file into slot idx. Returns 0, or -1 when the file holds another kind of
+        /// item. The stand-in loads no sound or picture data, so load_data changes nothing.
+        /// </summary>
+        public static int Load(int idx, int sidx, int type, char* filepath, bool load_data)
+        {
+            Item item = Read<Item>(Text(filepath));
+            if (item.Type != type) return -1;
+            At(type, idx, sidx);
+            Table(type, sidx)[idx] = item;
+            return 0;
+        }
+
+        /// <summary>
+        /// The kind of item an asset file holds, or 0 for a file that is not an engine asset.
+        /// </summary>
+        public static int GetAssetFileType(char* path)
+        {
+            try
+            {
+                return Read<Item>(Text(path)).Type;
+            }
+            catch (Exception e) when (e is IOException || e is SerializationException || e is InvalidCastException)
+            {
+                return 0;
+            }
+        }
+
+        /// <summary>
+        /// Writes the whole game to "path\game.gdf" for the game player.
+        /// </summary>
+        public static void SaveGameItems(char* path) => Write(Path.Combine(Text(path), "game.gdf"), state);
+
+        /// <summary>
+        /// Writes the level's static and animated meshes to "path + filename + .gdf".
+        /// </summary>
+        public static void SaveLevelMeshes(int idx, char* filename, char* path, bool others)
+        {
+            Write(Text(path) + Text(filename) + ".gdf", new List<List<Item>> { Table(Kind.StaticMesh, idx), Table(Kind.AnimateMesh, idx) });
+        }
+
+        /// <summary>
+        /// Reads the meshes SaveLevelMeshes wrote back into the level. Mesh files bring no textures
+        /// or materials here, so both counts come back 0 and the textures would start at the end
+        /// of the texture table.
+        /// </summary>
+        public static void LoadLevelMeshes(int idx, char* name, char* path, ref int startIndex, ref int smaxcount, ref int mmaxcount)
+        {
+            string file = Text(path) + Text(name) + ".gdf";
+            if (File.Exists(file))
+            {
+                List<List<Item>> meshes = Read<List<List<Item>>>(file);
+                state.Tables[Key(Kind.StaticMesh, idx)] = meshes[0];
+                state.Tables[Key(Kind.AnimateMesh, idx)] = meshes[1];
+            }
+            startIndex = Table(Kind.Texture, -1).Count;
+            smaxcount = 0;
+            mmaxcount = 0;
+        }
+
+        /// <summary>
+        /// The stand-in reads no mesh geometry, so an imported mesh file adds nothing: every count
+        /// is 0 and each start is the end of its table.
+        /// </summary>
+        public static void LevelLoadMesh(int idx, char* fileName, char* path, ref int startMesh, ref int startAnim, ref int meshCount, ref int animCount, ref int startTex, ref int texCount, ref int startMat, ref int matCount)
+        {
+            startMesh = Table(Kind.StaticMesh, idx).Count;
+            startAnim = Table(Kind.AnimateMesh, idx).Count;
+            startTex = Table(Kind.Texture, -1).Count;
+            startMat = Table(Kind.Material, -1).Count;
+            meshCount = animCount = texCount = matCount = 0;
+        }
+
+        #endregion
+    }
+}
