@@ -68,7 +68,7 @@ namespace ZalmeTor.Controls {
             // The input type combo stores the enum value through SelectedValuePath, unlike the
             // alignment combo, which uses the index.
             cbxBIType.ItemsSource       = Utils.EnumToList<Source.InputType>();
-            cbxBIType.SelectedValue     = (int)Source.InputType.String;
+            cbxBIType.SelectedValue     = (int)Source.InputType.Text;
             cbxTbxVAlign.ItemsSource    = Utils.EnumToList<Source.VerticalAlignment>();
 
             cbxLbxBlendv.ItemsSource    = blendmodes;

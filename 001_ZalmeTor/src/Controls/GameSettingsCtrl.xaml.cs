@@ -49,7 +49,7 @@ namespace ZalmeTor.Controls
             // Name, fullscreen and resolution reach the game and scene only through Apply. The
             // width and height handlers are empty and the fullscreen box has no handler.
             if (this.IsLoaded == false) return;
-            ResolutionSize ss = wnd.scene.FindResolution(nudW.Number, nudH.Number);
+            ResolutionSize ss = wnd.scene.FindResolution((float)nudW.Number, (float)nudH.Number);
             game.Update(tbxName.Text, chxFullscreen.IsChecked == true);
             // A size with no matching preset becomes a "Custom" entry with index 0 and a "W * H"
             // label, so 1366 by 768 shows as "1366 * 768".
@@ -57,7 +57,7 @@ namespace ZalmeTor.Controls
                 wnd.scene.SetResolution(ss);
             else
                 wnd.scene.SetResolution(new ResolutionSize(0, "Custom", ((int)nudW.Number).ToString() + " * " + ((int)nudH.Number).ToString(),
-                   nudW.Number, nudH.Number, @"..\Image\LaptopResolution.png"));
+                   (float)nudW.Number, (float)nudH.Number, @"..\Image\LaptopResolution.png"));
         }
         private void TbxName_NameChanged(object sender, TextChangedEventArgs e)
         {
@@ -82,7 +82,7 @@ namespace ZalmeTor.Controls
         private void NudSpd_SelectedNumberChanged(object sender, RoutedEventArgs e)
         {
             if (this.IsLoaded == false) return;
-            game.SetGameSpeed(nudSpd.Number);
+            game.SetGameSpeed((float)nudSpd.Number);
         }
         private void CbxLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -121,7 +121,7 @@ namespace ZalmeTor.Controls
             if (this.IsLoaded == false) return;
             // This runs on Click rather than Checked, so when Set2DMode changes the box from code
             // it does not call SetViewMode again.
-            wnd.SetViewMode(chx2DMode.IsChecked == true ? ViewMode.Mode2D : ViewMode.Mode3D);
+            wnd.SetViewMode(chx2DMode.IsChecked == true ? ViewMode.V2D : ViewMode.Perspective);
         }
         public void Set2DMode(bool m2d)
         {

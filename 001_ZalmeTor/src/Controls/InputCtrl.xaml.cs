@@ -54,7 +54,7 @@ namespace ZalmeTor.Controls
                 keyboard = iobj as KeyboardGame;
                 tbxName.Text = keyboard.Name;
                 cbxKey.SelectedValue = (int)keyboard.Key;
-                keyobj = keyboard.GetClass();
+                keyobj = keyboard.GetClass() as CA3D_KEYBOARD;
                 chxKeyRUA.IsChecked = keyobj.ruaact;
                 astActionUp.SelectedObject = wnd.resources.GetAction(keyobj.upacti);
                 astActionDown.SelectedObject = wnd.resources.GetAction(keyobj.dowact);
@@ -66,7 +66,7 @@ namespace ZalmeTor.Controls
                 expKeyboard.Visibility = Visibility.Hidden;
                 mouse = iobj as MouseGame;
                 tbxName.Text = mouse.Name;
-                mouobj = mouse.GetClass();
+                mouobj = mouse.GetClass() as CA3D_MOUSE;
                 cbxMouseState.SelectedValue = mouobj.mstate;
                 astMouseAction.SelectedObject = wnd.resources.GetAction(mouobj.action);
             }

@@ -73,7 +73,7 @@ namespace ZalmeTor.Controls
                                 // use their own asset classes; every other control type becomes a
                                 // ControlGame. Index -3 is the same value BorRen_Drop passes for a
                                 // normal drop.
-                                if (t.type == (int)ControlType.Keyboard || t.type == (int)ControlType.Mouse)
+                                if (t.type == (int)ControlType.Keyboard || t.type == (int)ControlType.MouseTouch)
                                     DropObject(new DragObject()
                                     {
                                         Data = new InputGame()
@@ -171,8 +171,8 @@ namespace ZalmeTor.Controls
                             {
                                 // Clones of lights and speakers are registered as Plane assets;
                                 // the type is changed on the native object before it is wrapped.
-                                if (t.type == (int)ObjectType.Light || t.type == (int)ObjectType.Speaker)
-                                    t.type = (int)ObjectType.Plane;
+                                if (t.type == (int)ObjectType.Light || t.type == (int)ObjectType.SoundBox)
+                                    t.type = (int)ResourceType.Plane;
 
                                 DropObject(new DragObject()
                                 {
@@ -694,7 +694,7 @@ namespace ZalmeTor.Controls
                         {
                             if (t.type == (int)ControlType.Keyboard)
                                 CurrentScreen.DeleteKeyboardProperty(t.index);
-                            else if (t.type == (int)ControlType.Mouse)
+                            else if (t.type == (int)ControlType.MouseTouch)
                                 CurrentScreen.DeleteMouseProperty(t.index);
                             else if (t.type == (int)ControlType.Timer2D)
                                 CurrentScreen.DeleteTimer2DProperty(t.index);

@@ -52,7 +52,7 @@ namespace ZalmeTor.Controls
                 // Keyboard, Mouse, Timer2D and Animate2D are tested before the switch. For a
                 // single selection, the resource is looked up by its index within CurScreen.
                 if (SelectedCtrls[0].type == (int)ControlType.Keyboard) wnd.ShowPanel(EditorPanel.Properties, wnd.resources.GetKeyboard(SelectedCtrls[0].index, CurScreen), ResourceType.Keyboard);
-                else if (SelectedCtrls[0].type == (int)ControlType.Mouse) wnd.ShowPanel(EditorPanel.Properties, wnd.resources.GetMouse(SelectedCtrls[0].index, CurScreen), ResourceType.Mouse);
+                else if (SelectedCtrls[0].type == (int)ControlType.MouseTouch) wnd.ShowPanel(EditorPanel.Properties, wnd.resources.GetMouse(SelectedCtrls[0].index, CurScreen), ResourceType.Mouse);
                 else if (SelectedCtrls[0].type == (int)ControlType.Timer2D) wnd.ShowPanel(EditorPanel.Properties, wnd.resources.GetTimer2D(SelectedCtrls[0].index, CurScreen), ResourceType.Timer2D);
                 else if (SelectedCtrls[0].type == (int)ControlType.Animate2D) wnd.ShowPanel(EditorPanel.Properties, wnd.resources.GetAnimate2D(SelectedCtrls[0].index, CurScreen), ResourceType.Animate2D);
                 else switch ((ControlType)SelectedCtrls[0].type)
@@ -80,7 +80,7 @@ namespace ZalmeTor.Controls
                 // ShowPanel call is made, so the panel keeps whatever it showed before.
                 bool allkeys = true;
                 foreach (var c in SelectedCtrls)
-                    if (c.type == (int)ControlType.Keyboard || c.type == (int)ControlType.Mouse || c.type == (int)ControlType.Timer2D || c.type == (int)ControlType.Animate2D) { allkeys = false; break; }
+                    if (c.type == (int)ControlType.Keyboard || c.type == (int)ControlType.MouseTouch || c.type == (int)ControlType.Timer2D || c.type == (int)ControlType.Animate2D) { allkeys = false; break; }
                 // The whole list is passed as one Control resource so the panel can edit the
                 // controls together.
                 if (allkeys) wnd.ShowPanel(EditorPanel.Properties, SelectedCtrls, ResourceType.Control);

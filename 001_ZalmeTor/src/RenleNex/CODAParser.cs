@@ -534,7 +534,7 @@ namespace ZalmeTor.RenleNex
                                         //Check if function is valid and return value
                                         if (func != null)
                                         {
-                                            if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                            if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                             {
                                                 // Post-increment is used here, unlike the variable
                                                 // and asset cases, so a get-function result
@@ -592,7 +592,7 @@ namespace ZalmeTor.RenleNex
                                         //Check if function is valid and return value
                                         if (func != null)
                                         {
-                                            if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                            if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                             {
                                                 GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                                 if (sb_gets == null)
@@ -666,7 +666,7 @@ namespace ZalmeTor.RenleNex
                                 //Check if function is valid and return value
                                 if (func != null)
                                 {
-                                    if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                    if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
                                         GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                         sb_gets = FunctionGetPars(func);
@@ -803,7 +803,7 @@ namespace ZalmeTor.RenleNex
                                                     //Check if function is valid and return value
                                                     if (func3 != null)
                                                     {
-                                                        if (func3.Func.MType == MethodeType.Get || func3.Func.MType == MethodeType.GetSet)
+                                                        if (func3.Func.MType == MethodeType.GET || func3.Func.MType == MethodeType.GetSet)
                                                         {
                                                             GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                                             sb_get = FunctionGetPars(func3);
@@ -838,7 +838,7 @@ namespace ZalmeTor.RenleNex
                                                 //Check if function is valid and return value
                                                 if (func5 != null)
                                                 {
-                                                    if (func5.Func.MType == MethodeType.Get || func5.Func.MType == MethodeType.GetSet)
+                                                    if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
                                                         GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
                                                         if (sb_get == null)
@@ -993,7 +993,7 @@ namespace ZalmeTor.RenleNex
                                                 //Check if function is valid and return value
                                                 if (func3 != null)
                                                 {
-                                                    if (func3.Func.MType == MethodeType.Get || func3.Func.MType == MethodeType.GetSet)
+                                                    if (func3.Func.MType == MethodeType.GET || func3.Func.MType == MethodeType.GetSet)
                                                     {
                                                         GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                                         sb_get = FunctionGetPars(func3);
@@ -1029,7 +1029,7 @@ namespace ZalmeTor.RenleNex
                                                 //Check if function is valid and return value
                                                 if (func5 != null)
                                                 {
-                                                    if (func5.Func.MType == MethodeType.Get || func5.Func.MType == MethodeType.GetSet)
+                                                    if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
                                                         GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
                                                         if (sb_get == null)
@@ -1062,7 +1062,7 @@ namespace ZalmeTor.RenleNex
                                     //Check if function is valid and return value
                                     if (func != null)
                                     {
-                                        if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                        if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                         {
                                             sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
                                             var sb_gets = FunctionGetPars(func);
@@ -1358,7 +1358,7 @@ namespace ZalmeTor.RenleNex
                                 //Check if function is valid and return value
                                 if (func != null)
                                 {
-                                    if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                    if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
                                         GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                         sb_gets = FunctionGetPars(func);
@@ -1411,7 +1411,7 @@ namespace ZalmeTor.RenleNex
                                 //Check if function is valid and return value
                                 if (func != null)
                                 {
-                                    if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                    if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
                                         GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
                                         if (sb_gets == null)
@@ -1501,7 +1501,7 @@ namespace ZalmeTor.RenleNex
                             if (func != null)
                             {
                                 //it is a get function
-                                if (func.Func.MType == MethodeType.Get || func.Func.MType == MethodeType.GetSet)
+                                if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                 {
                                     GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│\n", 1, GCCounter++, 11, BValue);
                                     sb_gets = FunctionGetPars(func);

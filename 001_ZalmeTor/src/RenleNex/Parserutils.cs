@@ -397,7 +397,7 @@ namespace ZalmeTor.RenleNex
         /// <summary>
         /// Encodes a literal as "code│0│value│". True, false and null share code 11, with value 1
         /// or 0. Strings use 12, colours 14, vectors 13, "new Type(...)" uses the type's own code
-        /// with value 0, and numbers and enum members use the Number code.
+        /// with value 0, and numbers and enum members use the Value code (11).
         /// </summary>
         public static string ConvertValue(string exp)
         {
@@ -438,7 +438,7 @@ namespace ZalmeTor.RenleNex
                 {
                     if (Utils.IsNumber(exp))
                     {
-                        return string.Format("{0}│0│{1}│", (int)ResourceType.Number, exp);
+                        return string.Format("{0}│0│{1}│", (int)ResourceType.Value, exp);
                     }
                     string[] expr = exp.Split('.');
                     if(expr.Length == 2)
@@ -450,7 +450,7 @@ namespace ZalmeTor.RenleNex
                             if (Enum.IsDefined(Enums[expr[0]], expr[1]))
                             {
                                 int val = (int)System.Enum.Parse(Enums[expr[0]], expr[1]);
-                                return string.Format("{0}│0│{1}│",(int)ResourceType.Number, val);
+                                return string.Format("{0}│0│{1}│",(int)ResourceType.Value, val);
                             }                                
                         }
                     }

@@ -35,7 +35,8 @@ namespace ZalmeTor.RenleNex
         FunctionCall,
         PlusPlus,
         MinusMinus,
-        Return
+        Return,
+        None
 
     }
     public enum LoopType

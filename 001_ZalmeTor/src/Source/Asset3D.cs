@@ -724,7 +724,8 @@ namespace ZalmeTor.Source
         Object,
         Screen,
         Level,
-        Game
+        Game,
+        None
     }
 
     public enum SceneTools

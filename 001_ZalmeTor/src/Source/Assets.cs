@@ -9,7 +9,8 @@ namespace ZalmeTor.Source
     {
         Start,
         Pause,
-        Stop
+        Stop,
+        None
     }
 
     public enum ResolutionType

@@ -10,6 +10,7 @@ namespace ZalmeTor.Source
         public string ImageSource { get; set; }
         public bool IsEnabled { get; set; }
         public ResolutionType Type { get; set; }
+        public static ResolutionSize MobileScrHorizontalResolution = new ResolutionSize(15, "Mini", "700 x 450", 700, 450, "..\\Image\\AndroidResolution.png");
         public ResolutionSize() { }
         public ResolutionSize(int id, string name, string desc, float width, float height, string source, bool enable = true)
         {
@@ -20,7 +21,7 @@ namespace ZalmeTor.Source
             Description = desc;
             ImageSource = source;
             IsEnabled = enable;
-            Type = width >= height ? ResolutionType.Landscape : ResolutionType.Portrait;
+            Type = width >= height ? ResolutionType.Desktop : ResolutionType.Mobile;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ZalmeTor.Source
         public object Tag { get; set; }
         public bool Add { get; set; }
 
-        public TagClass(object main, object tag, bool add = true)
+        public TagClass(object main, object tag = null, bool add = true)
         {
             Main = main;
             Tag = tag;

@@ -110,7 +110,7 @@ namespace ZalmeTor.Windows
                 // back through Update.
                 CurrentLevel.level.colmax = CurrentLevel.CollisionIDCounter;
                 CurrentLevel.Update(CurrentLevel.level);
-                NotifyCenter.ShowNotification("Notify_SetCollisionTableSuccess", Header: "MessageBox_Notification");
+                NotifyCenter.ShowNotification("Notify_SetCollisionTableSuccess", titleID: "MessageBox_Notification");
                 Close();
             }
             catch (Exception ex) { ErrorHandler.Handle(ex); }

@@ -89,7 +89,7 @@ namespace ZalmeTor.Windows
 
                 App.MainWin.RefreshAssetList(null);
 
-                NotifyCenter.ShowNotification("Notify_InsertStringSuccess", Header: "MessageBox_Notification");
+                NotifyCenter.ShowNotification("Notify_InsertStringSuccess", titleID: "MessageBox_Notification");
 
                 Close();
             }
