@@ -4,6 +4,9 @@ using System.IO;
 using System.IO.Compression;
 using Xunit;
 
+// The Updater walks every process by name; a process of another test that ends meanwhile would stop it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ZalmeTor.Tests
 {
     public class UpdaterTests

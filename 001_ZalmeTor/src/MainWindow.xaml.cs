@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -539,9 +540,33 @@ namespace ZalmeTor
         /// </summary>
         public void RegisterSystemInfo()
         {
-            // The request to the service server goes here: the SystemData of SystemInfo, sent with
-            // Network.RegisterRequest; its answer sets Settings.AppID. Until then the AppID stays
-            // empty.
+            // Sent and answered before this returns: the callers send their own request right after.
+            SystemData data = new SystemData { AppVersion = App.VersionCode };
+            SystemInfo.GetOSInfo(data);
+            SystemInfo.GetHardwareInfo(data);
+            RequestResponse response = Network.Send(new NetworkRequest(null, Network.CA3D_SERVICE_URL, Network.REGISTER_SYSTEM, data)) as RequestResponse;
+            if (response != null && response.Code == HttpStatusCode.OK)
+                Settings.AppID = response.ID;
+        }
+
+        /// <summary>
+        /// Shows the service's newest message once, when it is newer than the last one shown: a
+        /// VisitUrl message opens its address, a NewUpdate one the update window, the others show
+        /// as a main message.
+        /// </summary>
+        void LastMessageResponsed(NetworkRequest nreq)
+        {
+            RequestResponse response = nreq.Response as RequestResponse;
+            if (response == null || response.Code != HttpStatusCode.OK || !int.TryParse(response.ID, out int id) || id <= Settings.LastMessageID)
+                return;
+            Settings.LastMessageID = id;
+            Settings.Save();
+            if (response.ResponseCode == (int)MessagePriority.VisitUrl)
+                new WebMessageFrm(response.Response).Show();
+            else if (response.ResponseCode == (int)MessagePriority.NewUpdate)
+                new UpdateFrm { Owner = this }.ShowDialog();
+            else
+                NotifyCenter.ShowMainMessage(response.Response, response.ResponseCode == (int)MessagePriority.High ? MessageType.Warnning : MessageType.Message);
         }
 
         public void OpenRegisterationForm()
@@ -617,6 +642,7 @@ namespace ZalmeTor
             // The scene has started the engine by now, so the splash goes.
             Application.Current.MainWindow = this;
             App.LoadingWindow.Close();
+            Network.RegisterRequest(new NetworkRequest(LastMessageResponsed, Network.CA3D_SERVICE_URL, Network.LAST_MESSAGE, (string)null));
         }
 
         private void Window_Activated(object sender, EventArgs e)
