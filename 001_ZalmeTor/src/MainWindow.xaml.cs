@@ -63,6 +63,11 @@ namespace ZalmeTor
         /// </summary>
         TabControl docktarget;
         readonly DispatcherTimer messagetimer = new DispatcherTimer();
+        /// <summary>
+        /// F11 shows the scene full screen over the whole window and back.
+        /// </summary>
+        readonly FullscreenWindow fullscreen = new FullscreenWindow();
+        bool scenefullscreen = false;
 
         public MainWindow()
         {
@@ -483,7 +488,8 @@ namespace ZalmeTor
 
         /// <summary>
         /// Drops the project from the engine and the editor and starts again with the default
-        /// project, as at start-up; used when loading a project is abandoned.
+        /// project, as at start-up; used for a new project and when loading a project is
+        /// abandoned.
         /// </summary>
         public void ResetEngine()
         {
@@ -522,16 +528,54 @@ namespace ZalmeTor
         /// </summary>
         public void Exit(CancelEventArgs e, object sender)
         {
-            if (UndoRedoManager.NeedForSave())
+            if (!CheckSave())
             {
-                MessageResult result = NotifyCenter.ShowQuestion("Question_SaveChanges", "MessageBox_Question", MessageButton.YesNoCancel);
-                if (result == MessageResult.Cancel || (result == MessageResult.Yes && !Save()))
-                {
-                    e.Cancel = true;
-                    return;
-                }
+                e.Cancel = true;
+                return;
             }
             resources.BeforeExitApp();
+        }
+
+        /// <summary>
+        /// Before the project is left (exit, new, open), asks whether to save unsaved changes.
+        /// Returns false when the user cancels or the save fails.
+        /// </summary>
+        bool CheckSave()
+        {
+            if (!UndoRedoManager.NeedForSave()) return true;
+            MessageResult result = NotifyCenter.ShowQuestion("Question_SaveChanges", "MessageBox_Question", MessageButton.YesNoCancel);
+            return result != MessageResult.Cancel && (result != MessageResult.Yes || Save());
+        }
+
+        /// <summary>
+        /// Opens a project file (fname, or one picked in CA3DFile's dialog) in place of the
+        /// current one and backs it up. The opened Resources takes over the engine's function
+        /// lists, which a project file does not hold; the engine is emptied and filled from it,
+        /// while the loading popup counts SetEngineData's 18 steps.
+        /// </summary>
+        public void Open(string fname = null)
+        {
+            if (!CheckSave()) return;
+            Source.Resources res = resources;
+            if (!CA3DFile.Open(ref res, fname)) return;
+            CA3DFile.CreateOpenBackup();
+            res.SetFunctionsList(resources.GetFunctionsList());
+            res.SetGetFunctionsList(resources.GetGetFunctionsList());
+            res.SetSetFunctionsList(resources.GetSetFunctionsList());
+            resources = res;
+            ReferenceChecker.SetResource(res);
+            UndoRedoManager.Reset();
+            HidePropertiesPanel();
+            SetLoadingMax(18);
+            scene.Empty();
+            // On failure SetEngineData has already gone back to the default project (ResetEngine).
+            if (!CA3DFile.SetData(res)) return;
+            // Closed before AfterLoad, which opens it again while it loads the current level.
+            CloseLoading();
+            scene.AfterLoad();
+            DisplayResources();
+            UndoRedoManager.ResetSaveList();
+            res.RunBackgroundLoading();
         }
 
         /// <summary>
@@ -642,6 +686,7 @@ namespace ZalmeTor
             // The scene has started the engine by now, so the splash goes.
             Application.Current.MainWindow = this;
             App.LoadingWindow.Close();
+            if (App.OpenFileArg != null) Open(App.OpenFileArg);
             Network.RegisterRequest(new NetworkRequest(LastMessageResponsed, Network.CA3D_SERVICE_URL, Network.LAST_MESSAGE, (string)null));
         }
 
@@ -680,6 +725,30 @@ namespace ZalmeTor
             logCtrl.UpdatePositionAndSize();
         }
 
+        /// <summary>
+        /// Ctrl+S saves, Ctrl+Z and Ctrl+Y undo and redo in the scene (a focused text box takes its
+        /// own Ctrl+Z and Ctrl+Y first), F11 shows the scene full screen and back.
+        /// </summary>
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (Keyboard.Modifiers == ModifierKeys.Control)
+            {
+                if (e.Key == Key.S) Save();
+                else if (e.Key == Key.Z) scene.Undo();
+                else if (e.Key == Key.Y) scene.Redo();
+            }
+            else if (e.Key == Key.F11)
+            {
+                if (scenefullscreen) fullscreen.ExitFullscreen();
+                else
+                {
+                    fullscreen.SetControl(this, scene);
+                    fullscreen.EnterFullscreen();
+                }
+                scenefullscreen = !scenefullscreen;
+            }
+        }
+
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             Exit(e, sender);
@@ -694,6 +763,35 @@ namespace ZalmeTor
         #endregion
 
         #region Menu
+
+        /// <summary>
+        /// Fills the recent-files submenu, newest first, each time the File menu opens.
+        /// </summary>
+        private void MitFile_SubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            // The event also bubbles up from the recent-files submenu, which is not refilled while
+            // it opens.
+            if (e.OriginalSource != sender) return;
+            mitRecent.Items.Clear();
+            foreach (string file in Settings.GetRecentFileList())
+            {
+                // An underscore in a header marks the access key, so those of the path are doubled.
+                MenuItem item = new MenuItem { Header = file.Replace("_", "__") };
+                item.Click += (s, a) => Open(file);
+                mitRecent.Items.Add(item);
+            }
+            mitRecent.IsEnabled = mitRecent.Items.Count > 0;
+        }
+
+        private void MitNew_Click(object sender, RoutedEventArgs e)
+        {
+            if (CheckSave()) ResetEngine();
+        }
+
+        private void MitOpen_Click(object sender, RoutedEventArgs e)
+        {
+            Open();
+        }
 
         private void MitSave_Click(object sender, RoutedEventArgs e)
         {
@@ -739,6 +837,24 @@ namespace ZalmeTor
         {
             scene.RenderToFile();
             new RenderOutputFrm { Owner = this }.ShowDialog();
+        }
+
+        /// <summary>
+        /// Runs the game in the scene. Entering the game scene leaves the game state at Stop, in
+        /// which the game takes no mouse input, so it is started as well.
+        /// </summary>
+        private void MitPlay_Click(object sender, RoutedEventArgs e)
+        {
+            scene.SetSceneState(SceneState.Game);
+            scene.SetGameState(GameState.Start);
+        }
+
+        /// <summary>
+        /// Ends the game and goes back to the screen scene.
+        /// </summary>
+        private void MitStop_Click(object sender, RoutedEventArgs e)
+        {
+            scene.SetGameState(GameState.Stop);
         }
 
         private void MitHelpCenter_Click(object sender, RoutedEventArgs e)

@@ -585,7 +585,7 @@ namespace ZalmeTor.Controls
                 if (indexpoint != null && indexpoint.type == (int)ObjectType.Point && indexpoint.index > -1)
                     MainWindow.EVNEBEX.DeleteSplinePoint_CA3D(obj.Index, obj.SceneIndex, indexpoint.index);
                 else
-                    App.MainWin.ShowMainMessage("Msg_SelectPoint", MessageType.Warnning, 8000);
+                    NotifyCenter.ShowMainMessage("Msg_SelectPoint", MessageType.Warnning, 8000);
             }
         }
 

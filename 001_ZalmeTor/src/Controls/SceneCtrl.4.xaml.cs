@@ -234,9 +234,7 @@ namespace ZalmeTor.Controls
                 RenderScene = false;
                 System.Threading.Thread.Sleep(100);
                 CLauncher?.Stop();
-                // This dereference has no null check, so the stop path expects a launcher to
-                // exist.
-                CLauncher.Dispose();
+                CLauncher?.Dispose();
                 borLaunch.Child = null;
                 CLauncher = null;
                 btnScr.IsEnabled = true;
@@ -251,7 +249,7 @@ namespace ZalmeTor.Controls
             // A GameState other than Start or Stop pauses the launcher through this branch.
             if (State == GameState.Start)
                 CLauncher?.Start();
-            else if (State == GameState.Stop)
+            else if (State == GameState.Pause)
                 CLauncher?.Pause();
         }
         /// <summary>

@@ -93,7 +93,7 @@ namespace ZalmeTor.Source
                 NeedSaveAs = need_save_as;
                 CurrentFile = fname;
                 BinaryFormatter bf = new BinaryFormatter();
-                fs = new FileStream(CurrentFile, FileMode.Open);
+                fs = new FileStream(CurrentFile, FileMode.Open, FileAccess.Read);
                 FileName = Path.GetFileNameWithoutExtension(CurrentFile);
 
                 OpenInfo = (Hashtable)bf.Deserialize(fs);
@@ -376,6 +376,7 @@ namespace ZalmeTor.Source
                 if (!String.IsNullOrEmpty(CurrentFile))
                 {
                     DirectoryInfo di = new DirectoryInfo(App.CurrentDirectory + "Backup\\");
+                    di.Create();
                     FileInfo[] fi = di.GetFiles();
 
                     string fnstart = FileName + "_Backup_";
@@ -429,6 +430,7 @@ namespace ZalmeTor.Source
         {
             try
             {
+                Directory.CreateDirectory(App.CurrentDirectory + "Backup\\");
                 if (!String.IsNullOrEmpty(CurrentFile))
                     File.Copy(CurrentFile, App.CurrentDirectory + "Backup\\" + FileName + "_LastBackup" + Format,
                         true);
