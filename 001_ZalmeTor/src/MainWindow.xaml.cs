@@ -595,22 +595,26 @@ namespace ZalmeTor
 
         /// <summary>
         /// Shows the service's newest message once, when it is newer than the last one shown: a
-        /// VisitUrl message opens its address, a NewUpdate one the update window, the others show
-        /// as a main message.
+        /// VisitUrl message opens its address, a NewUpdate one (its text is the new version code)
+        /// is kept in Settings.NewUpdateVersionCode, the others show as a main message. An
+        /// announced update newer than this editor opens the update window at each start.
         /// </summary>
         void LastMessageResponsed(NetworkRequest nreq)
         {
             RequestResponse response = nreq.Response as RequestResponse;
-            if (response == null || response.Code != HttpStatusCode.OK || !int.TryParse(response.ID, out int id) || id <= Settings.LastMessageID)
-                return;
-            Settings.LastMessageID = id;
-            Settings.Save();
-            if (response.ResponseCode == (int)MessagePriority.VisitUrl)
-                new WebMessageFrm(response.Response).Show();
-            else if (response.ResponseCode == (int)MessagePriority.NewUpdate)
+            if (response != null && response.Code == HttpStatusCode.OK && int.TryParse(response.ID, out int id) && id > Settings.LastMessageID)
+            {
+                Settings.LastMessageID = id;
+                if (response.ResponseCode == (int)MessagePriority.VisitUrl)
+                    new WebMessageFrm(response.Response).Show();
+                else if (response.ResponseCode == (int)MessagePriority.NewUpdate && int.TryParse(response.Response, out int code))
+                    Settings.NewUpdateVersionCode = code;
+                else
+                    NotifyCenter.ShowMainMessage(response.Response, response.ResponseCode == (int)MessagePriority.High ? MessageType.Warnning : MessageType.Message);
+                Settings.Save();
+            }
+            if (Settings.NewUpdateVersionCode > App.VersionCode)
                 new UpdateFrm { Owner = this }.ShowDialog();
-            else
-                NotifyCenter.ShowMainMessage(response.Response, response.ResponseCode == (int)MessagePriority.High ? MessageType.Warnning : MessageType.Message);
         }
 
         public void OpenRegisterationForm()

@@ -9,7 +9,8 @@ answers a JSON RequestResponse with the HTTP status the editor reads as Code.
     python3 server.py [port] [data folder]      (defaults: 8766, ./data beside this file)
 
 Messages for the editor are read from messages.json in the data folder: a list of
-{"ID": n, "Priority": n, "Text": "..."}, Priority being the editor's MessagePriority value.
+{"ID": n, "Priority": n, "Text": "..."}, Priority being the editor's MessagePriority value
+(the Text of a VisitUrl message is its address, of a NewUpdate one the new version code).
 """
 import json
 import os
