@@ -17,7 +17,6 @@ namespace ZalmeTor.Tests
         [Fact]
         public void ScriptExpressionIsSplitIntoStepsInTheOrderTheyAreComputed()
         {
-            ExpressionParser.Reset();
             ExpressionParser.Parse("(speed + 2) * time");
             // CODAParser walks Expss in this order: the bracket first, then the step that uses it.
             var steps = ExpressionParser.Expss.ToList();

@@ -36,12 +36,13 @@ namespace ZalmeTor.Tests
 
         void Start(string arguments, Uri address)
         {
-            servers.Add(Process.Start(new ProcessStartInfo("python3", arguments) { UseShellExecute = false, RedirectStandardError = true }));
+            servers.Add(Process.Start(new ProcessStartInfo("python3", arguments) { UseShellExecute = false }));
             for (int i = 0; i < 100; i++)
             {
                 try { using (new TcpClient(address.Host, address.Port)) return; }
                 catch (SocketException) { Thread.Sleep(100); }
             }
+            throw new InvalidOperationException("the server at " + address + " did not start");
         }
 
         public void Dispose()

@@ -130,7 +130,7 @@ namespace ZalmeTor
         /// Shows obj in the panel: the scene switches to a screen or level, the properties panel
         /// gets the editor for type (nothing for a null obj), the code and action editors open the
         /// shader or action. activate brings the panel to the front (its tab, or its floating
-        /// window); title, when given, replaces the panel's caption.
+        /// window); no caller gives a title, so title is not used.
         /// </summary>
         public void ShowPanel(EditorPanel panel, object obj, ResourceType type, bool activate = true, string title = null)
         {
@@ -150,11 +150,6 @@ namespace ZalmeTor
                     break;
             }
             Panel p = panels[(int)panel];
-            if (title != null)
-            {
-                if (p.win != null) p.win.Title = title;
-                else if (p.tab != null) p.tab.Header = title;
-            }
             if (activate)
             {
                 if (p.win != null) p.win.Activate();
@@ -196,7 +191,8 @@ namespace ZalmeTor
             }
             if (obj is ControlGame control) return controlsctrl.SetTypeAndObject(control.Type, control);
             if (obj is ObjectGame objectgame) return objectctrl.SetTypeAndObject(objectgame.Type, objectgame);
-            return null;
+            // An asset with no property panel (an action) leaves the panel as it is.
+            return scvProperties.Content;
         }
 
         /// <summary>
@@ -274,6 +270,8 @@ namespace ZalmeTor
         /// </summary>
         public void CheckDragWindow(FloatingWin win)
         {
+            // A dialog without a tab (the animator types) never docks.
+            if (panels[win.PanelIndex].tab == null) return;
             TabControl target = TabControlUnderCursor();
             PreCloseWindow();
             if (target != null)
@@ -290,6 +288,7 @@ namespace ZalmeTor
         public void ChildWindowChangedLocation(FloatingWin win)
         {
             if (win.PanelIndex == (int)EditorPanel.Scene) scene.WindowLocationChanged();
+            if (panels[win.PanelIndex].tab == null) return;
             TabControl target = TabControlUnderCursor();
             if (target == docktarget) return;
             PreCloseWindow();
@@ -338,7 +337,7 @@ namespace ZalmeTor
         TabControl TabControlUnderCursor()
         {
             // The cursor in screen pixels, which PointFromScreen takes.
-            Point cursor = new Point(System.Windows.Forms.Cursor.Position.X, System.Windows.Forms.Cursor.Position.Y);
+            Point cursor = Utils.GetMousePos();
             foreach (TabControl tab in new[] { tabLeft, tabCenter, tabBottom, tabRight })
             {
                 Point p = tab.PointFromScreen(cursor);
@@ -606,7 +605,7 @@ namespace ZalmeTor
             {
                 Settings.LastMessageID = id;
                 if (response.ResponseCode == (int)MessagePriority.VisitUrl)
-                    new WebMessageFrm(response.Response).Show();
+                    new WebMessageFrm(response.Response) { Owner = this }.Show();
                 else if (response.ResponseCode == (int)MessagePriority.NewUpdate && int.TryParse(response.Response, out int code))
                     Settings.NewUpdateVersionCode = code;
                 else
@@ -705,11 +704,15 @@ namespace ZalmeTor
                 if (texture == null || texture.Type != 0 || !File.Exists(texture.FullPath)) continue;
                 string modified = File.GetLastWriteTime(texture.FullPath).ToString("yyMMddHHmmss");
                 if (modified == texture.LastModifiedImage) continue;
+                // A texture seen for the first time only gets its time recorded.
+                bool known = texture.LastModifiedImage != null;
                 texture.LastModifiedImage = modified;
+                if (!known) continue;
                 texture.Load();
+                texture.LoadImage();
                 reloaded = true;
             }
-            if (reloaded) assetlist.RefreshChilds();
+            if (reloaded) assetlist.RefreshList();
         }
 
         private void Window_Deactivated(object sender, EventArgs e)

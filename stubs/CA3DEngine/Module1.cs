@@ -289,13 +289,20 @@ namespace CA3DCLR
 
         /// <summary>
         /// Stores a record in slot idx of the kind's table for owner sidx; a negative idx adds a new
-        /// slot. The record's fields replace the stored ones. Returns the slot's index.
+        /// slot. The record's fields replace the stored ones, but for the engine's own lists. Returns
+        /// the slot's index.
         /// </summary>
         public static int UpdateItem(int type, int idx, int sidx, object record)
         {
             if (idx < 0) idx = Add(type, sidx);
             Bag fields = At(type, idx, sidx).Fields;
-            foreach (KeyValuePair<string, object> field in (Bag)ToBag(record)) fields[field.Key] = field.Value;
+            foreach (KeyValuePair<string, object> field in (Bag)ToBag(record))
+            {
+                // The lists the engine keeps itself (screen children and inputs) and their counts
+                // stay as they are once made.
+                if (fields.ContainsKey(field.Key) && (Counts.ContainsKey(field.Key) || Counts.ContainsValue(field.Key))) continue;
+                fields[field.Key] = field.Value;
+            }
             return idx;
         }
 

@@ -246,7 +246,7 @@ namespace ZalmeTor.Controls
                 RenderStart();
                 return;
             }
-            // A GameState other than Start or Stop pauses the launcher through this branch.
+            // Pause pauses the launcher through this branch.
             if (State == GameState.Start)
                 CLauncher?.Start();
             else if (State == GameState.Pause)

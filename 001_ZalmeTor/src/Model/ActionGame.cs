@@ -87,7 +87,7 @@ namespace ZalmeTor.Model
                 FlowConnections = (obj.Tag as ActionGame).FlowConnections != null ? Utils.Clone((obj.Tag as ActionGame).FlowConnections) : null;
                 if (FlowItems != null)
                 {
-                    // Action nodes in the chart take the current name, which may differ from the
+                    // Start-point nodes in the chart take the current name, which may differ from the
                     // name in the snapshot.
                     foreach (var item in FlowItems)
                         if (item.Type == FlowChartItemType.StartPoint) item.Data = Name;

@@ -375,8 +375,8 @@ namespace ZalmeTor.Source
             {
                 if (!String.IsNullOrEmpty(CurrentFile))
                 {
+                    Directory.CreateDirectory(App.CurrentDirectory + "Backup\\");
                     DirectoryInfo di = new DirectoryInfo(App.CurrentDirectory + "Backup\\");
-                    di.Create();
                     FileInfo[] fi = di.GetFiles();
 
                     string fnstart = FileName + "_Backup_";

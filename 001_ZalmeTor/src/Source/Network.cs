@@ -49,7 +49,7 @@ namespace ZalmeTor.Source
             try
             {
                 if (request.Type == NetworkRequestType.ReadFile)
-                    using (WebClient client = new WebClient())
+                    using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
                         return client.DownloadString(request.URL);
                 RequestResponse body = new RequestResponse
                 {

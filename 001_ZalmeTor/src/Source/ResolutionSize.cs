@@ -10,7 +10,7 @@ namespace ZalmeTor.Source
         public string ImageSource { get; set; }
         public bool IsEnabled { get; set; }
         public ResolutionType Type { get; set; }
-        public static ResolutionSize MobileScrHorizontalResolution = new ResolutionSize(15, "Mini", "700 x 450", 700, 450, "..\\Image\\AndroidResolution.png");
+        public static ResolutionSize MobileScrHorizontalResolution = new ResolutionSize(15, "Mini", "450 x 700", 450, 700, "..\\Image\\AndroidResolution.png");
         public ResolutionSize() { }
         public ResolutionSize(int id, string name, string desc, float width, float height, string source, bool enable = true)
         {

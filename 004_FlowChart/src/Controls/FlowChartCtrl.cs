@@ -515,8 +515,6 @@ namespace FlowChart.Controls
                 {
                     flowObject.PropertyIndex = saveItem.PropertyIndex;
                     flowObject.Code = saveItem.ParameterCode[0];
-                    // A moved or missing image must not stop the load; the name is kept so it is
-                    // saved again.
                     flowObject.ImageName = saveItem.ImageSource;
                 }
 
