@@ -1996,6 +1996,8 @@ namespace ZalmeTor.Controls
                     if (dir != null)
                     {
                         ZalmeTor.Source.Settings.OpenActionDirectory = dir;
+                        End = null;
+                        Start = null;
                         FindStartAndEnd();
                         uctimer.Start();
                     }

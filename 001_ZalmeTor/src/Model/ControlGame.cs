@@ -153,7 +153,7 @@ namespace ZalmeTor.Model
         {
             lists.Remove(idx);
             MainWindow.EVNEBEX.AddDeleteFileList_CA3D(Index, idx, false);
-            ReferenceChecker.DeleteProperty(this, new Property(idx, "sublist", "List", "lidx"));
+            ReferenceChecker.DeleteProperty(this, new Property(idx, "subvariable", "List", "lidx"));
         }
         public void CheckReference()
         {

@@ -192,8 +192,6 @@ namespace ZalmeTor.Source
                     SaveDirectory = Settings.AppSaveFileDirectory + "\\" + FileName;
                     CurrentFile = SaveDirectory + "\\" + Path.GetFileName(dlg.FileName);
 
-                    Settings.AddToRecentFiles(CurrentFile);
-
                     NeedSaveAs = false;
 
                     settings.Name = FileName.Replace(' ', '_');
@@ -222,6 +220,10 @@ namespace ZalmeTor.Source
                 settings.CameraSpeed = MainWindow.EVNEBEX.GetCameraSpeed_CA3D();
 
                 resource.UpdateEngineData(SaveDirectory + "\\", SaveAs, false);
+
+                // The levels that are not loaded were copied from the folder the project was opened
+                // from; only now does the open folder move to the new one.
+                if (isff) Settings.AddToRecentFiles(CurrentFile);
 
                 Hashtable saveInfo = new Hashtable
                 {

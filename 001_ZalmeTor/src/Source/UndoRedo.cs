@@ -47,6 +47,9 @@ namespace ZalmeTor.Source
             {
                 if (!Lock)
                 {
+                    // After an Undo, Index sits on the last operation still applied, so the new
+                    // one goes after it.
+                    if (undo == true) Index++;
                     // When the history is full, the oldest entry is dropped by shifting left.
                     // Index becomes 38, the new operation goes into slot 38, and Index ends at 39.
                     if (Index >= LastIndex)

@@ -544,7 +544,7 @@ namespace ZalmeTor.Xml {
                 if ( item.Lock.HasValue ) c.@lock = item.Lock.Value;
                 if ( item.Effect.HasValue ) c.effect = item.Effect.Value;
                 if ( item.FilpVertically.HasValue ) c.flipv = item.FilpVertically.Value;
-                if ( item.FilpHorizontally.HasValue ) c.flipv = item.FilpHorizontally.Value;
+                if ( item.FilpHorizontally.HasValue ) c.fliph = item.FilpHorizontally.Value;
                 if ( item.XPerPrecent.HasValue ) c.xp = item.XPerPrecent.Value;
                 if ( item.YPerPrecent.HasValue ) c.yp = item.YPerPrecent.Value;
                 if ( item.WidthPerPrecent.HasValue ) c.wp = item.WidthPerPrecent.Value;
