@@ -110,6 +110,7 @@ namespace ZalmeTor.Controls
             FlowObjectCtrl ctrl = new FlowObjectCtrl();
             ctrl.Title = "Object";
             ctrl.ImageName = "Image/NewItem.png";
+            dbtObject.DataObject = ctrl;
 
             richLog.Document = new FlowDocument();
 
@@ -895,6 +896,7 @@ namespace ZalmeTor.Controls
                         Data = Compare.Equal
                     };
             }
+            dbtCondition.DataObject = cond;
 
             // The GoTo and ReturnWithValue functions are looked up by name once and cached for all
             // instances. Their codes are used in jump and return lines.
