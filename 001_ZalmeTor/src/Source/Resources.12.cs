@@ -7,10 +7,12 @@ namespace ZalmeTor.Source
     public partial class Resources
     {
         /// <summary>
-        /// Texture flags: flag1 is the wrap mode (TextureCtrl stores index + 1), flag2 the pixel
-        /// format (index * 4 + 4) and filter the filter (index).
+        /// Texture flags, as TextureFlag and TextureFilter give them: flag1 is the wrap mode
+        /// (TextureCtrl stores index + 1), flag2 the pixel format (index * 4 + 4) and filter the
+        /// filter (index).
         /// </summary>
-        private const int TEXTURE_MIPMAP = 1, TEXTURE_CLAMP = 2, TEXTURE_16_BITS_5551 = 4, TEXTURE_FILTER_2X = 1;
+        private const int TEXTURE_MIPMAP = (int)TextureFlag.MIPMAP, TEXTURE_CLAMP = (int)TextureFlag.CLAMP,
+            TEXTURE_16_BITS_5551 = (int)TextureFlag.BITS5551, TEXTURE_FILTER_2X = (int)TextureFilter.Filter2X;
 
         /// <summary>
         /// The folder of the bundled default media (font, control textures, click sound).
