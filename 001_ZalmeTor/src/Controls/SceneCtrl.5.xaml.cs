@@ -370,6 +370,10 @@ namespace ZalmeTor.Controls
             MouseLButtonUpCheck = true;
         }
 
+        /// <summary>
+        /// Color Picker Callback
+        /// </summary>
+        public delegate void ColorPickerCallBack(bool res);
         public void SetColorPickerCallBack(SceneCtrl.ColorPickerCallBack cpcb)
         {
             cpcallback = cpcb;
@@ -388,12 +392,20 @@ namespace ZalmeTor.Controls
             }
         }
 
+        /// <summary>
+        /// Selection Point Callback
+        /// </summary>
+        public delegate void SelectionPointCallBack(CA3DCLR.CA3D_VEC3 point);
         public void SetSelectionPointCallBack(SelectionPointCallBack spcb)
         {
             IsSelectionPointMode = spcb != null;
             spcallback = spcb;
         }
 
+        /// <summary>
+        /// Object Selector Callback
+        /// </summary>
+        public delegate void ObjectSelectorCallBack(bool res, int index, int level, ZalmeTor.Source.ObjectType type);
         public void SetObjectSelectorCallBack(ObjectSelectorCallBack oscb)
         {
             if (Scene == SceneState.Level)
