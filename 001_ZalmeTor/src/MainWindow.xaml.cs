@@ -407,10 +407,13 @@ namespace ZalmeTor
 
         /// <summary>
         /// Removes the assets from the scene's selection, the engine, the project, the resources
-        /// tree and the asset list (ReferenceChecker has already cleared their references).
+        /// tree and the asset list (ReferenceChecker has already cleared their references). The delete
+        /// is registered first, as one operation of the first asset's screen or level, so Undo brings
+        /// the assets back; UndoRedo locks its history while it deletes them itself.
         /// </summary>
         public void DeleteAssets(List<Asset> assets)
         {
+            UndoRedoManager.RegisterOperationGrouplyImmediately(OperationType.Delete, assets, assets.ConvertAll(p => p.GetClass()));
             HidePropertiesPanel();
             foreach (Asset asset in assets) asset.Deleting();
             scene.RemoveFromSelectedAssets(assets);
