@@ -498,6 +498,9 @@ namespace ZalmeTor
             CloseLoading();
             CA3DFile.Reset();
             UndoRedoManager.Reset();
+            // The code and action editors let go of the old project's shader and action.
+            codeeditor.Reset();
+            actionctrl.SetAction(null);
             resources.Reset();
             scene.Reset();
             HidePropertiesPanel();
@@ -568,6 +571,8 @@ namespace ZalmeTor
             ReferenceChecker.SetResource(res);
             UndoRedoManager.Reset();
             HidePropertiesPanel();
+            codeeditor.Reset();
+            actionctrl.SetAction(null);
             SetLoadingMax(18);
             scene.Empty();
             // On failure SetEngineData has already gone back to the default project (ResetEngine).

@@ -948,6 +948,7 @@ namespace ZalmeTor.Controls
                     Start = null;
 
                     floFlowChart.Children.Clear();
+                    codeEditor.Text = "";
                 }
 
                 if (Start != null) ((Start as StartPointCtrl).Parent as DesignerItem).Focus();

@@ -104,8 +104,14 @@ namespace ZalmeTor.Controls
             timer.Stop();
         }
 
+        /// <summary>
+        /// Lets go of the shown shader or action too, so no later edit is written into it.
+        /// </summary>
         public void Reset()
         {
+            CodeObject = null;
+            tblTitle.Text = "";
+            imgLock.Visibility = Visibility.Collapsed;
             codeEditor.Reset();
         }
 
