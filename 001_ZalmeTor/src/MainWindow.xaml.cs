@@ -882,14 +882,20 @@ namespace ZalmeTor
             new UpdateFrm { Owner = this }.ShowDialog();
         }
 
+        /// <summary>
+        /// A language picked here marks the intro step as seen, so App.OnStartup keeps it at the
+        /// next start instead of taking the Windows culture.
+        /// </summary>
         private void MitEnglish_Click(object sender, RoutedEventArgs e)
         {
             App.SetLanguageDictionary("en-US");
+            Settings.SeenIntroStep = true;
         }
 
         private void MitPersian_Click(object sender, RoutedEventArgs e)
         {
             App.SetLanguageDictionary("fa-IR");
+            Settings.SeenIntroStep = true;
         }
 
         private void MitAbout_Click(object sender, RoutedEventArgs e)
