@@ -407,10 +407,13 @@ namespace ZalmeTor
 
         /// <summary>
         /// Removes the assets from the scene's selection, the engine, the project, the resources
-        /// tree and the asset list (ReferenceChecker has already cleared their references).
+        /// tree and the asset list (ReferenceChecker has already cleared their references). The delete
+        /// is registered first, as one operation of the first asset's screen or level, so Undo brings
+        /// the assets back; UndoRedo locks its history while it deletes them itself.
         /// </summary>
         public void DeleteAssets(List<Asset> assets)
         {
+            UndoRedoManager.RegisterOperationGrouplyImmediately(OperationType.Delete, assets, assets.ConvertAll(p => p.GetClass()));
             HidePropertiesPanel();
             foreach (Asset asset in assets) asset.Deleting();
             scene.RemoveFromSelectedAssets(assets);
@@ -495,6 +498,9 @@ namespace ZalmeTor
             CloseLoading();
             CA3DFile.Reset();
             UndoRedoManager.Reset();
+            // The code and action editors let go of the old project's shader and action.
+            codeeditor.Reset();
+            actionctrl.SetAction(null);
             resources.Reset();
             scene.Reset();
             HidePropertiesPanel();
@@ -565,6 +571,8 @@ namespace ZalmeTor
             ReferenceChecker.SetResource(res);
             UndoRedoManager.Reset();
             HidePropertiesPanel();
+            codeeditor.Reset();
+            actionctrl.SetAction(null);
             SetLoadingMax(18);
             scene.Empty();
             // On failure SetEngineData has already gone back to the default project (ResetEngine).
@@ -874,14 +882,20 @@ namespace ZalmeTor
             new UpdateFrm { Owner = this }.ShowDialog();
         }
 
+        /// <summary>
+        /// A language picked here marks the intro step as seen, so App.OnStartup keeps it at the
+        /// next start instead of taking the Windows culture.
+        /// </summary>
         private void MitEnglish_Click(object sender, RoutedEventArgs e)
         {
             App.SetLanguageDictionary("en-US");
+            Settings.SeenIntroStep = true;
         }
 
         private void MitPersian_Click(object sender, RoutedEventArgs e)
         {
             App.SetLanguageDictionary("fa-IR");
+            Settings.SeenIntroStep = true;
         }
 
         private void MitAbout_Click(object sender, RoutedEventArgs e)

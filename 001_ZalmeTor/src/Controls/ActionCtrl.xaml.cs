@@ -950,6 +950,7 @@ namespace ZalmeTor.Controls
                     Start = null;
 
                     floFlowChart.Children.Clear();
+                    codeEditor.Text = "";
                 }
 
                 if (Start != null) ((Start as StartPointCtrl).Parent as DesignerItem).Focus();
