@@ -16,21 +16,51 @@ namespace CA3DCLR
 
         #region CORE
 
-        public static void GameStartPoint() => state = new State();
+        /// <summary>
+        /// Gives the emptied tables the engine's built-in items, which the editor counts on and
+        /// never sends. A new game has screen 0 with its logo (image 0) and loading bar (progress
+        /// bar 0), font 0, textures 0-2 and actions 0-8; each level the editor adds gets camera 0
+        /// and light 0 (see UpdateItem). An engine emptied to be filled from a project keeps only
+        /// the locked items the project does not send again: font 0, textures 0-2, variable 0 and
+        /// actions 0-5.
+        /// </summary>
+        static void BuiltIns(bool emptied)
+        {
+            Seed(Kind.Font, 1, -1);
+            Seed(Kind.Texture, 3, -1);
+            Seed(Kind.Action, emptied ? 6 : 9, -1);
+            if (emptied)
+            {
+                Seed(Kind.Variable, 1, -1);
+                return;
+            }
+            Seed(Kind.Screen, 1, -1);
+            Seed(Kind.Image, 1, 0);
+            Seed(Kind.ProgressBar, 1, 0);
+            AddScreenChild(0, 0, Kind.Image);
+            AddScreenChild(0, 0, Kind.ProgressBar);
+        }
+
+        public static void GameStartPoint()
+        {
+            state = new State();
+            BuiltIns(false);
+        }
 
         public static void Reset()
         {
-            state = new State();
+            GameStartPoint();
             selectedObjects.Clear();
             selectedControls.Clear();
         }
 
         /// <summary>
-        /// Drops every item; the game settings stay.
+        /// Drops every item but the built-in ones a project does not send; the game settings stay.
         /// </summary>
         public static void Empty()
         {
             state.Tables.Clear();
+            BuiltIns(true);
             selectedObjects.Clear();
             selectedControls.Clear();
         }
@@ -130,7 +160,7 @@ namespace CA3DCLR
             Fill(button, new Bag { { "w", w }, { "h", h } });
         }
 
-        public static void SetDefaultLevelsCamera(object cameras) => state.DefaultCameras = (List<object>)ToBag(cameras);
+        public static void SetDefaultLevelsCamera(object cameras) => state.DefaultCameras = Entries(cameras);
 
         public static void GetDefaultLevelsCamera(object cameras) => Assign(cameras, state.DefaultCameras);
 
@@ -201,7 +231,7 @@ namespace CA3DCLR
             Edit(ScreenFields(idx), "childs", l =>
             {
                 l.Clear();
-                l.AddRange((List<object>)ToBag(childs));
+                l.AddRange(Entries(childs));
             });
         }
 
@@ -248,12 +278,12 @@ namespace CA3DCLR
             if (renderState == 2)
             {
                 selectedObjects.Clear();
-                selectedObjects.AddRange(Live(Kind.SoundBox, Kind.Spline, currentLevel, "level"));
+                selectedObjects.AddRange(Live(Kind.SoundBox, Kind.Spline, currentLevel, (t, i) => new Bag { { "type", t }, { "index", i }, { "level", currentLevel } }));
             }
             else
             {
                 selectedControls.Clear();
-                selectedControls.AddRange(Live(Kind.Text, Kind.VideoCtrl, currentScreen, "sindex"));
+                selectedControls.AddRange(Live(Kind.Text, Kind.VideoCtrl, currentScreen, (t, i) => Control(t, i, currentScreen)));
             }
         }
 
@@ -272,7 +302,7 @@ namespace CA3DCLR
                 if (item == null) continue;
                 int idx = Add(type, sidx, Copy(item));
                 AddScreenChild(idx, sidx, type);
-                clones.Add(new Bag { { "type", type }, { "index", idx }, { "sindex", sidx } });
+                clones.Add(Control(type, idx, sidx));
             }
             selectedControls.Clear();
             selectedControls.AddRange(clones);
@@ -326,7 +356,7 @@ namespace CA3DCLR
         public static void SelectObjects(object objects, int lidx)
         {
             selectedObjects.Clear();
-            foreach (Bag o in (List<object>)ToBag(objects))
+            foreach (Bag o in Entries(objects))
             {
                 SelectObjectByTypeAndIndex((int)o["type"], lidx, (int)o["index"]);
             }

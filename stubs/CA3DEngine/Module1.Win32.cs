@@ -1,8 +1,7 @@
 // Stand-in of the native CA3D engine: the Win32, WGL and OpenGL calls, the C runtime and string
-// helpers, the native handle types and the WRP_* records. Handles are numbers that are handed out
-// and released; no window, device context or GL context is made and nothing is drawn.
+// helpers, the native handle types and the WRP_* records. The Win32, WGL and OpenGL calls are
+// Windows' own (user32, gdi32, opengl32), so the editor's host windows are real windows.
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace CA3DCLR
@@ -12,7 +11,7 @@ namespace CA3DCLR
     public struct HGLRC__ { }
 
     /// <summary>
-    /// The pixel-format fields a GL window sets.
+    /// Windows' PIXELFORMATDESCRIPTOR.
     /// </summary>
     public struct tagPIXELFORMATDESCRIPTOR
     {
@@ -21,8 +20,13 @@ namespace CA3DCLR
         public uint dwFlags;
         public byte iPixelType;
         public byte cColorBits;
+        public byte cRedBits, cRedShift, cGreenBits, cGreenShift, cBlueBits, cBlueShift, cAlphaBits, cAlphaShift;
+        public byte cAccumBits, cAccumRedBits, cAccumGreenBits, cAccumBlueBits, cAccumAlphaBits;
         public byte cDepthBits;
+        public byte cStencilBits, cAuxBuffers;
         public byte iLayerType;
+        public byte bReserved;
+        public uint dwLayerMask, dwVisibleMask, dwDamageMask;
     }
 
     public struct WRP_VEC2
@@ -93,69 +97,57 @@ namespace CA3DCLR
 
     public static unsafe partial class Module1
     {
-        static long lastHandle;
-        static readonly HashSet<IntPtr> handles = new HashSet<IntPtr>();
-        /// <summary>
-        /// The device context of each window, handed out once per window.
-        /// </summary>
-        static readonly Dictionary<IntPtr, IntPtr> windowDCs = new Dictionary<IntPtr, IntPtr>();
+        [DllImport("user32.dll", EntryPoint = "CreateWindowExW")]
+        public static extern HWND__* CreateWindowEx(uint dwExStyle, char* lpClassName, char* lpWindowName, uint dwStyle, int X, int Y, int nWidth, int nHeight, HWND__* hWndParent, void* hMenu, void* hInstance, void* lpParam);
 
-        static T* NewHandle<T>() where T : unmanaged
-        {
-            IntPtr handle = new IntPtr(++lastHandle);
-            handles.Add(handle);
-            return (T*)handle;
-        }
+        [DllImport("user32.dll")]
+        public static extern int DestroyWindow(HWND__* hWnd);
 
-        static int Release(void* handle) => handles.Remove((IntPtr)handle) ? 1 : 0;
+        [DllImport("user32.dll")]
+        public static extern HDC__* GetDC(HWND__* hWnd);
 
-        public static HWND__* CreateWindowEx(uint dwExStyle, char* lpClassName, char* lpWindowName, uint dwStyle, int X, int Y, int nWidth, int nHeight, HWND__* hWndParent, void* hMenu, void* hInstance, void* lpParam)
-        {
-            return NewHandle<HWND__>();
-        }
+        [DllImport("user32.dll", EntryPoint = "BeginPaint")]
+        static extern HDC__* BeginPaintNative(HWND__* hWnd, void* lpPaint);
 
-        public static int DestroyWindow(HWND__* hWnd)
-        {
-            if (windowDCs.TryGetValue((IntPtr)hWnd, out IntPtr dc)) Release((void*)dc);
-            windowDCs.Remove((IntPtr)hWnd);
-            return Release(hWnd);
-        }
-
-        public static HDC__* GetDC(HWND__* hWnd)
-        {
-            if (!windowDCs.TryGetValue((IntPtr)hWnd, out IntPtr dc)) windowDCs[(IntPtr)hWnd] = dc = (IntPtr)NewHandle<HDC__>();
-            return (HDC__*)dc;
-        }
-
-        public static HDC__* BeginPaint(HWND__* hWnd, void* lpPaint) => GetDC(hWnd);
-
-        public static int EndPaint(HWND__* hWnd, void* lpPaint) => 1;
-
-        public static int SetWindowPos(HWND__* hWnd, HWND__* hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags) => 1;
-
-        public static int ChoosePixelFormat(HDC__* hdc, tagPIXELFORMATDESCRIPTOR* ppfd) => 1;
-
-        public static int SetPixelFormat(HDC__* hdc, int format, tagPIXELFORMATDESCRIPTOR* ppfd) => 1;
-
-        public static int SwapBuffers(HDC__* hdc) => 1;
-
-        public static HGLRC__* wglCreateContext(HDC__* hdc) => NewHandle<HGLRC__>();
+        [DllImport("user32.dll", EntryPoint = "EndPaint")]
+        static extern int EndPaintNative(HWND__* hWnd, void* lpPaint);
 
         /// <summary>
-        /// Sharing works between two contexts that are both alive.
+        /// The PAINTSTRUCT (72 bytes on x64) that BeginPaint and EndPaint use when the caller
+        /// passes none.
         /// </summary>
-        public static int wglShareLists(HGLRC__* hglrc1, HGLRC__* hglrc2)
-        {
-            return handles.Contains((IntPtr)hglrc1) && handles.Contains((IntPtr)hglrc2) ? 1 : 0;
-        }
+        static readonly IntPtr paint = Marshal.AllocHGlobal(72);
 
-        public static int wglDeleteContext(HGLRC__* hglrc) => Release(hglrc);
+        public static HDC__* BeginPaint(HWND__* hWnd, void* lpPaint) => BeginPaintNative(hWnd, lpPaint != null ? lpPaint : (void*)paint);
 
-        public static int wglMakeCurrent(HDC__* hdc, HGLRC__* hglrc) => 1;
+        public static int EndPaint(HWND__* hWnd, void* lpPaint) => EndPaintNative(hWnd, lpPaint != null ? lpPaint : (void*)paint);
 
-        public static void glClear(uint mask)
-        {
-        }
+        [DllImport("user32.dll")]
+        public static extern int SetWindowPos(HWND__* hWnd, HWND__* hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+
+        [DllImport("gdi32.dll")]
+        public static extern int ChoosePixelFormat(HDC__* hdc, tagPIXELFORMATDESCRIPTOR* ppfd);
+
+        [DllImport("gdi32.dll")]
+        public static extern int SetPixelFormat(HDC__* hdc, int format, tagPIXELFORMATDESCRIPTOR* ppfd);
+
+        [DllImport("gdi32.dll")]
+        public static extern int SwapBuffers(HDC__* hdc);
+
+        [DllImport("opengl32.dll")]
+        public static extern HGLRC__* wglCreateContext(HDC__* hdc);
+
+        [DllImport("opengl32.dll")]
+        public static extern int wglShareLists(HGLRC__* hglrc1, HGLRC__* hglrc2);
+
+        [DllImport("opengl32.dll")]
+        public static extern int wglDeleteContext(HGLRC__* hglrc);
+
+        [DllImport("opengl32.dll")]
+        public static extern int wglMakeCurrent(HDC__* hdc, HGLRC__* hglrc);
+
+        [DllImport("opengl32.dll")]
+        public static extern void glClear(uint mask);
 
         /// <summary>
         /// Copies src with its terminator into dest; a string that does not fit leaves dest empty

@@ -92,6 +92,15 @@ namespace CA3DCLR
             { "childs", "childc" }, { "keyboa", "keycou" }, { "mouses", "moucou" }, { "timers", "timcou" }, { "animes", "animac" }
         };
 
+        /// <summary>
+        /// The kind of item each list of plain indexes names (a screen's inputs, timers and
+        /// animates); the children lists hold type and index.
+        /// </summary>
+        static readonly Dictionary<string, int> Inputs = new Dictionary<string, int>
+        {
+            { "keyboa", Kind.Keyboard }, { "mouses", Kind.Mouse }, { "timers", Kind.Timer2D }, { "animes", Kind.Animate2D }
+        };
+
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         #region TABLES
@@ -144,6 +153,14 @@ namespace CA3DCLR
             return table.Count - 1;
         }
 
+        /// <summary>
+        /// Adds count empty items to the kind's table for owner.
+        /// </summary>
+        static void Seed(int type, int count, int owner)
+        {
+            for (int i = 0; i < count; i++) Add(type, owner);
+        }
+
         static void Delete(int type, int idx, int owner)
         {
             Item item = Find(type, idx, owner);
@@ -151,18 +168,29 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// The live items of the kinds first to last that belong to owner.
+        /// The live items of the kinds first to last that belong to owner, each as entry makes it
+        /// from its type and index.
         /// </summary>
-        static IEnumerable<Bag> Live(int first, int last, int owner, string ownerField)
+        static IEnumerable<Bag> Live(int first, int last, int owner, Func<int, int, Bag> entry)
         {
             for (int type = first; type <= last; type++)
             {
                 if (!state.Tables.TryGetValue(Key(type, owner), out List<Item> table)) continue;
                 for (int i = 0; i < table.Count; i++)
                 {
-                    if (table[i] != null && !table[i].Deleted) yield return new Bag { { "type", type }, { "index", i }, { ownerField, owner } };
+                    if (table[i] != null && !table[i].Deleted) yield return entry(type, i);
                 }
             }
+        }
+
+        /// <summary>
+        /// The selection entry of a control of screen sidx: pindex and ptype name the view box
+        /// that holds it, or are -1 for a control on the screen itself.
+        /// </summary>
+        static Bag Control(int type, int index, int sidx)
+        {
+            int box = Table(Kind.ViewBox, sidx).FindIndex(v => v != null && !v.Deleted && Entries(v.Fields, "childs").Any(c => Is(c, type, index)));
+            return new Bag { { "type", type }, { "index", index }, { "sindex", sidx }, { "pindex", box }, { "ptype", box < 0 ? -1 : Kind.ViewBox } };
         }
 
         /// <summary>
@@ -181,6 +209,11 @@ namespace CA3DCLR
         /// The list kept under field, or an empty one when there is none.
         /// </summary>
         static List<object> Entries(Bag bag, string field) => bag != null && bag.TryGetValue(field, out object value) && value is List<object> list ? list : new List<object>();
+
+        /// <summary>
+        /// The entries of a caller's list in the engine's form; a null list is an empty one.
+        /// </summary>
+        static List<object> Entries(object list) => (List<object>)ToBag(list) ?? new List<object>();
 
         static void Move(List<object> list, int from, int to)
         {
@@ -290,11 +323,21 @@ namespace CA3DCLR
         /// <summary>
         /// Stores a record in slot idx of the kind's table for owner sidx; a negative idx adds a new
         /// slot. The record's fields replace the stored ones, but for the engine's own lists. Returns
-        /// the slot's index.
+        /// the slot's index. A level the editor adds (-1) starts with its built-in camera 0 and
+        /// light 0; one read from a project (-2) gets them from the project.
         /// </summary>
         public static int UpdateItem(int type, int idx, int sidx, object record)
         {
-            if (idx < 0) idx = Add(type, sidx);
+            if (idx < 0)
+            {
+                bool level = type == Kind.Level && idx == -1;
+                idx = Add(type, sidx);
+                if (level)
+                {
+                    Seed(Kind.Camera, 1, idx);
+                    Seed(Kind.Light, 1, idx);
+                }
+            }
             Bag fields = At(type, idx, sidx).Fields;
             foreach (KeyValuePair<string, object> field in (Bag)ToBag(record))
             {
@@ -307,13 +350,51 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// Fills the caller's record with the stored one; an empty or deleted slot leaves it as it
-        /// is.
+        /// Fills the caller's record with the stored one, the lists of its children and inputs
+        /// without the items deleted since; an empty or deleted slot leaves the values as they
+        /// are. Either way each nested record and list that is null comes back empty.
         /// </summary>
         public static void GetItem(int type, int idx, int sidx, object record)
         {
             Item item = Find(type, idx, sidx);
-            if (item != null) Fill(record, item.Fields);
+            if (item != null) Fill(record, Present(item.Fields, type == Kind.Screen ? idx : sidx));
+            Complete(record);
+        }
+
+        /// <summary>
+        /// The record's fields with the deleted items left out of its lists of children and inputs
+        /// (a screen's or view box's); owner is the screen the listed items belong to.
+        /// </summary>
+        static Bag Present(Bag fields, int owner)
+        {
+            Bag present = new Bag(fields);
+            foreach (KeyValuePair<string, string> list in Counts)
+            {
+                if (!(fields.TryGetValue(list.Key, out object value) && value is List<object> entries)) continue;
+                entries = entries.Where(e => e is Bag c ? Find((int)c["type"], (int)c["index"], owner) != null : Find(Inputs[list.Key], (int)e, owner) != null).ToList();
+                present[list.Key] = entries;
+                present[list.Value] = entries.Count;
+            }
+            return present;
+        }
+
+        /// <summary>
+        /// Makes each nested record, list and array of the record that is null an empty one, and
+        /// does the same inside the nested records.
+        /// </summary>
+        static void Complete(object record)
+        {
+            for (Type t = record.GetType(); t != typeof(object); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(Declared))
+                {
+                    Type type = f.FieldType;
+                    if (!type.IsClass || type == typeof(string) || type == typeof(object)) continue;
+                    object value = f.GetValue(record);
+                    if (value == null) f.SetValue(record, value = Make(type.IsArray || type.IsGenericType ? (object)new List<object>() : new Bag(), type));
+                    if (!(value is IEnumerable)) Complete(value);
+                }
+            }
         }
 
         /// <summary>
