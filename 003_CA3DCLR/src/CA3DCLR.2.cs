@@ -287,17 +287,13 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// Fills sqListTemp with the screen's children in drawing order.
+        /// Fills sqListTemp with the screen's children in the engine's order, each once: its
+        /// controls in drawing order (a view box's children stay under their view box), then its
+        /// keyboards, mice, timers and animates.
         /// </summary>
         public void GetScreenSequentialChilds_CA3D(int idx, List<CA3D_OBJINDEX> sqListTemp)
         {
-            CA3D_SCREEN screen = new CA3D_SCREEN();
-            GetItem((int)IDLIST.I_CASCREEN, idx, -1, screen);
-            sqListTemp.Clear();
-            if (screen.childs != null)
-            {
-                foreach (CA3D_CTRLINDEX c in screen.childs) sqListTemp.Add(new CA3D_OBJINDEX(c.index, c.type));
-            }
+            GetScreenSequentialChilds(idx, sqListTemp);
         }
 
         /// <summary>

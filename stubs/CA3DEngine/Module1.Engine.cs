@@ -1,7 +1,12 @@
 // Stand-in of the native CA3D engine: the engine entry points. Items live in the tables of
 // Module1.cs; drawing, the camera, picking with the mouse and playing sound or video do nothing.
+using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Bag = System.Collections.Generic.Dictionary<string, object>;
 
 namespace CA3DCLR
@@ -9,10 +14,35 @@ namespace CA3DCLR
     public static unsafe partial class Module1
     {
         /// <summary>
-        /// The script functions the engine offers to actions. The stand-in runs no scripts, so the
-        /// table is empty.
+        /// The script functions the engine offers to actions: the ones the editor names itself (the
+        /// script parser's built-in calls and the chart's Equal condition), each as "name
+        /// ResourceType MethodeType (0 get, 1 set) return-type parameter-types", with codes from
+        /// 20001 in this order. The stand-in runs no scripts.
         /// </summary>
-        static readonly List<Bag> functions = new List<Bag>();
+        static readonly List<Bag> functions = new[]
+        {
+            "GoTo 801 1 0 11", "ReturnWithValue 801 1 0 11", "Foreach 801 1 0 3,3,207,11", "GetAsset 101 0 -1 -1",
+            "AddPublicVariable 206 1 0 11", "GetPublicVariable 206 0 11 206", "SetPublicVariable 206 1 0 206,11",
+            "SumPublicVariable 206 1 0 206,11", "SubPublicVariable 206 1 0 206,11", "MulPublicVariable 206 1 0 206,11",
+            "DivPublicVariable 206 1 0 206,11", "PowPublicVariable 206 1 0 206,11", "IncPublicVariable 206 1 0 206",
+            "DecPublicVariable 206 1 0 206", "InVPublicVariable 206 1 0 206,11", "DeVPublicVariable 206 1 0 206,11",
+            "MuVPublicVariable 206 1 0 206,11", "DiVPublicVariable 206 1 0 206,11",
+            "AddLocalVariable 3 1 0 11", "GetLocalVariable 3 0 11 3", "SetLocalVariable 3 1 0 3,11",
+            "SumLocalVariable 3 1 0 3,11", "SubLocalVariable 3 1 0 3,11", "MulLocalVariable 3 1 0 3,11",
+            "DivLocalVariable 3 1 0 3,11", "PowLocalVariable 3 1 0 3,11", "IncLocalVariable 3 1 0 3",
+            "DecLocalVariable 3 1 0 3", "InVLocalVariable 3 1 0 3,11", "DeVLocalVariable 3 1 0 3,11",
+            "MuVLocalVariable 3 1 0 3,11", "DiVLocalVariable 3 1 0 3,11",
+            "SumGet 103 0 11 11,11", "SubGet 103 0 11 11,11", "MulGet 103 0 11 11,11", "DivGet 103 0 11 11,11",
+            "PowGet 103 0 11 11,11",
+            "GreaterGet 2 0 11 11,11", "LessGet 2 0 11 11,11", "GreaterEqualGet 2 0 11 11,11", "LessEqualGet 2 0 11 11,11",
+            "EqualGet 2 0 11 11,11", "NotEqualGet 2 0 11 11,11", "OrGet 2 0 11 11,11", "AndGet 2 0 11 11,11",
+            "Validate 2 1 0 11,11", "Equal 2 1 0 11,11,11"
+        }.Select((f, i) =>
+        {
+            string[] p = f.Split(' ');
+            return new Bag { { "codecd", 20001 + i }, { "cdname", p[0] }, { "typecd", int.Parse(p[1]) }, { "typeme", int.Parse(p[2]) },
+                { "retype", int.Parse(p[3]) }, { "parame", p[4] }, { "parcnt", p[4].Split(',').Length } };
+        }).ToList();
 
         #region CORE
 
@@ -127,6 +157,20 @@ namespace CA3DCLR
             return StringToChar("");
         }
 
+        /// <summary>
+        /// Writes the rendered frame beside the editor as Render.png, at the game's size; the
+        /// stand-in draws nothing, so the picture is blank.
+        /// </summary>
+        public static void RenderToFile()
+        {
+            using (Bitmap frame = new Bitmap((int)state.Width, (int)state.Height))
+            {
+                frame.Save(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "Render.png"), ImageFormat.Png);
+            }
+        }
+
+        public static void LauncherRenderToFile() => RenderToFile();
+
         public static void AddGameIndex(int type, int lidx, int sidx) => Table(type, type > 600 && type < 700 ? lidx : sidx).Add(null);
 
         public static void UpdateAssetName(int idx, int sidx, int type, char* name)
@@ -180,6 +224,9 @@ namespace CA3DCLR
             return idx;
         }
 
+        /// <summary>
+        /// Keeps the action's compiled code, whose commands GetActionCommand gives back.
+        /// </summary>
         public static void UpdateAction(int idx, char* code) => At(Kind.Action, idx, -1).Extra["code"] = Text(code);
 
         public static void DeleteAction(int idx) => Delete(Kind.Action, idx, -1);
@@ -187,12 +234,41 @@ namespace CA3DCLR
         public static int GetActionsCount() => Table(Kind.Action, -1).Count;
 
         /// <summary>
-        /// The stand-in keeps an action's code but compiles no commands from it.
+        /// The compiled commands of action idx, one "code│type│sub│value│..." line each: the body,
+        /// which ends at the first empty line, or with main false the get table after it.
         /// </summary>
-        public static int GetActionCommandCount(int idx) => 0;
+        static string[] Commands(int idx, bool main)
+        {
+            object code = null;
+            string[] lines = (Find(Kind.Action, idx, -1)?.Extra.TryGetValue("code", out code) == true ? (string)code ?? "" : "").Split('\n');
+            int end = Array.IndexOf(lines, "");
+            if (end < 0) end = lines.Length;
+            return main ? lines.Take(end).ToArray() : lines.Skip(end + 1).Where(l => l != "").ToArray();
+        }
 
+        public static int GetActionCommandCount(int idx) => Commands(idx, true).Length;
+
+        /// <summary>
+        /// Fills command with command cidx: its code and, per parameter, type, sub (data type or
+        /// scene, also given as dataty) and value; getpar is the get-table row of a parameter of
+        /// type 1 and -1 for a value given in the line, and vector is the first vector value.
+        /// </summary>
         public static void GetActionCommand(int idx, int cidx, bool main, object command)
         {
+            string[] p = Commands(idx, main)[cidx].Split('│');
+            List<object> type = new List<object>(), sub = new List<object>(), values = new List<object>(), getpar = new List<object>();
+            Bag vector = null;
+            for (int i = 1; i + 2 < p.Length; i += 3)
+            {
+                type.Add(int.Parse(p[i]));
+                sub.Add(int.Parse(p[i + 1]));
+                values.Add(p[i + 2]);
+                getpar.Add(p[i] == "1" ? int.Parse(p[i + 2]) : -1);
+                string[] v = (p[i + 2] + ",0,0,0").Split(',');
+                if (p[i] == "13" && vector == null) vector = new Bag { { "x", float.Parse(v[0]) }, { "y", float.Parse(v[1]) }, { "z", float.Parse(v[2]) }, { "w", float.Parse(v[3]) } };
+            }
+            Fill(command, new Bag { { "codecd", int.Parse(p[0]) }, { "type", type }, { "subtype", sub }, { "dataty", sub }, { "values", values }, { "getpar", getpar }, { "vector", vector } });
+            Complete(command);
         }
 
         public static int GetFunctionsCount() => functions.Count;
@@ -225,6 +301,19 @@ namespace CA3DCLR
         }
 
         public static void ChangeScreenChildOrder(int idx, int cidx, int cnidx) => Edit(ScreenFields(idx), "childs", l => Move(l, cidx, cnidx));
+
+        /// <summary>
+        /// Fills list with the screen's children in the engine's order, each once: its controls in
+        /// drawing order (a view box's children stay under their view box), then its keyboards,
+        /// mice, timers and animates. Deleted items are left out.
+        /// </summary>
+        public static void GetScreenSequentialChilds(int idx, object list)
+        {
+            Bag screen = Find(Kind.Screen, idx, -1) is Item item ? Present(item.Fields, idx) : null;
+            IEnumerable<(int, int)> childs = Entries(screen, "childs").Select(c => ((int)((Bag)c)["type"], (int)((Bag)c)["index"])).Where(c => Box(c.Item1, c.Item2, idx) < 0);
+            IEnumerable<(int, int)> inputs = Inputs.SelectMany(l => Entries(screen, l.Key).Select(i => (l.Value, (int)i)));
+            Assign(list, childs.Concat(inputs).Distinct().Select(c => new Bag { { "type", c.Item1 }, { "index", c.Item2 } }));
+        }
 
         public static void SetScreenChilds(int idx, object childs)
         {
@@ -481,26 +570,66 @@ namespace CA3DCLR
         public static int AddTexture() => Add(Kind.Texture, -1);
 
         /// <summary>
-        /// Stores the texture record with address as its path; a negative idx adds a new texture.
+        /// Stores the texture record with address as its path, and reads the picture of a file
+        /// texture; a negative idx adds a new texture.
         /// </summary>
         public static void UpdateTexture(int idx, char* address, object texture)
         {
             idx = UpdateItem(Kind.Texture, idx, -1, texture);
-            At(Kind.Texture, idx, -1).Fields["path"] = Text(address);
+            Item item = At(Kind.Texture, idx, -1);
+            item.Fields["path"] = Text(address);
+            if (!(bool)item.Fields["gradient"]) LoadTexture(idx, address);
         }
 
         /// <summary>
-        /// Notes the picture file; the stand-in decodes no pictures, so the texels stay as they
+        /// Reads the picture "path + the texture's name" into its RGBA texels, width and height;
+        /// a file that is missing or that System.Drawing cannot read (TGA) leaves them as they
         /// were.
         /// </summary>
-        public static void LoadTexture(int idx, char* path) => At(Kind.Texture, idx, -1).Extra["file"] = Text(path);
+        public static void LoadTexture(int idx, char* path)
+        {
+            Item item = At(Kind.Texture, idx, -1);
+            item.Fields.TryGetValue("name", out object name);
+            string file = Text(path) + name;
+            item.Extra["file"] = file;
+            if (!File.Exists(file)) return;
+            try
+            {
+                using (Bitmap picture = new Bitmap(file))
+                {
+                    BitmapData data = picture.LockBits(new Rectangle(0, 0, picture.Width, picture.Height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                    byte[] texels = new byte[picture.Width * picture.Height * 4];
+                    Marshal.Copy(data.Scan0, texels, 0, texels.Length);
+                    picture.UnlockBits(data);
+                    // BGRA to RGBA
+                    for (int i = 0; i < texels.Length; i += 4)
+                    {
+                        byte b = texels[i];
+                        texels[i] = texels[i + 2];
+                        texels[i + 2] = b;
+                    }
+                    Texels(item, picture.Width, picture.Height, texels);
+                }
+            }
+            catch (ArgumentException)
+            {
+            }
+        }
+
+        static void Texels(Item item, int width, int height, byte[] texels)
+        {
+            item.Extra["texels"] = texels;
+            item.Fields["width"] = width;
+            item.Fields["height"] = height;
+            item.Fields["format"] = 6408;
+            item.Fields["size"] = texels.Length;
+        }
 
         /// <summary>
         /// Makes the texture width by height RGBA texels of one colour, given as 0xAARRGGBB.
         /// </summary>
         public static void FillTexture(int idx, int width, int height, int color)
         {
-            Item item = At(Kind.Texture, idx, -1);
             byte[] texels = new byte[width * height * 4];
             for (int i = 0; i < texels.Length; i += 4)
             {
@@ -509,11 +638,7 @@ namespace CA3DCLR
                 texels[i + 2] = (byte)color;
                 texels[i + 3] = (byte)(color >> 24);
             }
-            item.Extra["texels"] = texels;
-            item.Fields["width"] = width;
-            item.Fields["height"] = height;
-            item.Fields["format"] = 6408;
-            item.Fields["size"] = texels.Length;
+            Texels(At(Kind.Texture, idx, -1), width, height, texels);
         }
 
         public static byte[] GetTextureTexels(int idx)

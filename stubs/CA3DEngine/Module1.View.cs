@@ -16,7 +16,6 @@ namespace CA3DCLR
         public static void RenderScreen() { }
         public static void RenderLevel(float x, float y, bool rpress) { }
         public static void RenderObject(float x, float y) { }
-        public static void RenderToFile() { }
         public static void SetRenderSettings(bool grid2d, bool grid3d, bool bbox) { }
         public static void DisplayBoundingBoxMesh(bool dis) { }
         public static void SetScreenZoom(int idx, float zoom, float cx, float cy, bool center) { }
@@ -85,7 +84,6 @@ namespace CA3DCLR
         public static void LauncherPause() { }
         public static void LauncherStop() { }
         public static void LauncherRender() { }
-        public static void LauncherRenderToFile() { }
         public static void LauncherChangeWinSize(float width, float height, bool update) { }
         public static void LauncherWindowPos(float x, float y) { }
         public static void LauncherMouseMove(float x, float y) { }

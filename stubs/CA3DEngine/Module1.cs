@@ -184,12 +184,20 @@ namespace CA3DCLR
         }
 
         /// <summary>
+        /// The live view box of screen sidx that holds the control, or -1.
+        /// </summary>
+        static int Box(int type, int index, int sidx)
+        {
+            return Table(Kind.ViewBox, sidx).FindIndex(v => v != null && !v.Deleted && Entries(v.Fields, "childs").Any(c => Is(c, type, index)));
+        }
+
+        /// <summary>
         /// The selection entry of a control of screen sidx: pindex and ptype name the view box
         /// that holds it, or are -1 for a control on the screen itself.
         /// </summary>
         static Bag Control(int type, int index, int sidx)
         {
-            int box = Table(Kind.ViewBox, sidx).FindIndex(v => v != null && !v.Deleted && Entries(v.Fields, "childs").Any(c => Is(c, type, index)));
+            int box = Box(type, index, sidx);
             return new Bag { { "type", type }, { "index", index }, { "sindex", sidx }, { "pindex", box }, { "ptype", box < 0 ? -1 : Kind.ViewBox } };
         }
 
@@ -518,8 +526,9 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// The stand-in reads no mesh geometry, so an imported mesh file adds nothing: every count
-        /// is 0 and each start is the end of its table.
+        /// Imports the model file "path + fileName" into level idx as one static mesh named after
+        /// the file; the stand-in reads no geometry, textures or materials. A missing file adds
+        /// nothing. Each start is the end of its table before the import.
         /// </summary>
         public static void LevelLoadMesh(int idx, char* fileName, char* path, ref int startMesh, ref int startAnim, ref int meshCount, ref int animCount, ref int startTex, ref int texCount, ref int startMat, ref int matCount)
         {
@@ -527,7 +536,9 @@ namespace CA3DCLR
             startAnim = Table(Kind.AnimateMesh, idx).Count;
             startTex = Table(Kind.Texture, -1).Count;
             startMat = Table(Kind.Material, -1).Count;
-            meshCount = animCount = texCount = matCount = 0;
+            animCount = texCount = matCount = 0;
+            meshCount = File.Exists(Text(path) + Text(fileName)) ? 1 : 0;
+            if (meshCount == 1) At(Kind.StaticMesh, Add(Kind.StaticMesh, idx), idx).Fields["nameom"] = Path.GetFileNameWithoutExtension(Text(fileName));
         }
 
         #endregion
