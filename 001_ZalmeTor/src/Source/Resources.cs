@@ -331,7 +331,7 @@ namespace ZalmeTor.Source
                         else if (item.Loaded)
                             MainWindow.EVNEBEX.SaveLevelMeshes_CA3D(i, "Level" + (i + 1).ToString("00"), SaveAddress, false);
                         // Saved into the folder it was opened from, the files are there already.
-                        else if (Settings.AppOpenFileDirectory + "\\" != SaveAddress) {
+                        else if (!string.Equals(Settings.AppOpenFileDirectory + "\\", SaveAddress, StringComparison.OrdinalIgnoreCase)) {
                             // Level files follow the pattern "Level" plus a two-digit, one-based
                             // index, e.g. the fifth entry (i = 4) gives Level05.gdf and
                             // Level05.tdt.

@@ -39,7 +39,7 @@ namespace ZalmeTor.Source
         /// </summary>
         public void Reset()
         {
-            Last = 0; Index = 0;
+            Last = 0; Index = 0; undo = null;
         }
         private void Register()
         {
