@@ -15,9 +15,9 @@ namespace CA3DCLR
     {
         /// <summary>
         /// The script functions the engine offers to actions: the ones the editor names itself (the
-        /// script parser's built-in calls and the chart's Equal condition), each as "name
-        /// ResourceType MethodeType (0 get, 1 set) return-type parameter-types", with codes from
-        /// 20001 in this order. The stand-in runs no scripts.
+        /// script parser's built-in calls, the chart's six conditions and the action's Sender and
+        /// Parameter getters), each as "name ResourceType MethodeType (0 get, 1 set) return-type
+        /// parameter-types", with codes from 20001 in this order. The stand-in runs no scripts.
         /// </summary>
         static readonly List<Bag> functions = new[]
         {
@@ -36,7 +36,8 @@ namespace CA3DCLR
             "PowGet 103 0 11 11,11",
             "GreaterGet 2 0 11 11,11", "LessGet 2 0 11 11,11", "GreaterEqualGet 2 0 11 11,11", "LessEqualGet 2 0 11 11,11",
             "EqualGet 2 0 11 11,11", "NotEqualGet 2 0 11 11,11", "OrGet 2 0 11 11,11", "AndGet 2 0 11 11,11",
-            "Validate 2 1 0 11,11", "Equal 2 1 0 11,11,11"
+            "Validate 2 1 0 11,11", "Equal 2 1 0 11,11,11", "NotEqual 2 1 0 11,11,11", "Greater 2 1 0 11,11,11",
+            "Less 2 1 0 11,11,11", "GreaterEqual 2 1 0 11,11,11", "LessEqual 2 1 0 11,11,11", "Sender 801 0 -1 801", "Parameter 801 0 -1 801"
         }.Select((f, i) =>
         {
             string[] p = f.Split(' ');
