@@ -94,6 +94,7 @@ namespace ZalmeTor.Controls
                 lvl.curcam = astLvlCamera.SelectedIndex;
                 lvl.resact = astLvlAction.SelectedIndex;
                 lvl.loadpb = astLvlPrgsBa.SelectedIndex;
+                lvl.loadps = astLvlPrgsBa.SelectedObject.SceneIndex;
                 lvl.curlig = astLvlLighti.SelectedIndex;
                 if (o != null)
                     lvl.charac = new CA3D_COBJECT(o.Index, o.SceneIndex, (int)o.Type);

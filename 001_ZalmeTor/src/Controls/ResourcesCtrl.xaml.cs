@@ -1312,19 +1312,19 @@ namespace ZalmeTor.Controls
                                     App.MainWin.scene.UpdateXML();
                                     break;
                                 case ResourceType.Keyboard:
-                                    App.MainWin.scene.EVNEBEX.AddScreenKeyboard_CA3D(asset.Index, asset.SceneIndex);
+                                    App.MainWin.scene.EVNEBEX.AddScreenKeyboard_CA3D(asset.SceneIndex, asset.Index);
                                     App.MainWin.scene.UpdateXML();
                                     break;
                                 case ResourceType.Mouse:
-                                    App.MainWin.scene.EVNEBEX.AddScreenMouse_CA3D(asset.Index, asset.SceneIndex);
+                                    App.MainWin.scene.EVNEBEX.AddScreenMouse_CA3D(asset.SceneIndex, asset.Index);
                                     App.MainWin.scene.UpdateXML();
                                     break;
                                 case ResourceType.Animate2D:
-                                    App.MainWin.scene.EVNEBEX.AddScreenAnimate2D_CA3D(asset.Index, asset.SceneIndex);
+                                    App.MainWin.scene.EVNEBEX.AddScreenAnimate2D_CA3D(asset.SceneIndex, asset.Index);
                                     App.MainWin.scene.UpdateXML();
                                     break;
                                 case ResourceType.Timer2D:
-                                    App.MainWin.scene.EVNEBEX.AddScreenTimer2D_CA3D(asset.Index, asset.SceneIndex);
+                                    App.MainWin.scene.EVNEBEX.AddScreenTimer2D_CA3D(asset.SceneIndex, asset.Index);
                                     App.MainWin.scene.UpdateXML();
                                     break;
                             }

@@ -203,7 +203,10 @@ namespace ZalmeTor.Source
 
         public ActionGame GetAction(int idx)
         {
-            return action[idx];
+            if (idx > -1)
+                return action[idx];
+            else
+                return new ActionGame { Index = -1, Name = "None" };
         }
 
         public List<ActionGame> GetActionsList()
