@@ -1060,6 +1060,13 @@ namespace ZalmeTor.Controls {
         private void ChxImgFit_Click(object sender, RoutedEventArgs e) {
             UpdateControl();
         }
+        /// <summary>
+        /// Every type-specific number and vector box uses this handler. Unlike the layout boxes it
+        /// pushes no field to a multi-selection; UpdateControl saves every field of the type.
+        /// </summary>
+        private void NudCtrNumber_SelectedNumberChanged(object sender, RoutedEventArgs e) {
+            UpdateControl();
+        }
         private void BtnSCPlay_Click(object sender, RoutedEventArgs e) {
             if(sdc != null) {
                 // With no sound assigned (-1), Play does nothing. A null lookup result is also

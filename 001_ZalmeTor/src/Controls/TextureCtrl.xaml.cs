@@ -281,6 +281,10 @@ namespace ZalmeTor.Controls {
             Update();
         }
 
+        private void ChxALoad_Click(object sender, RoutedEventArgs e) {
+            Update();
+        }
+
         #region FloatingWindow Handle
         //Floating Window
 

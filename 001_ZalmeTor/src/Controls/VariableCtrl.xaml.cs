@@ -154,6 +154,15 @@ namespace ZalmeTor.Controls
                 Update();
         }
 
+        /// <summary>
+        /// An empty box is not saved, because Update reads its first letter.
+        /// </summary>
+        private void TbxString_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (this.IsLoaded && tbxString.Text.Length > 0)
+                Update();
+        }
+
         private void BtnResetAllProps_Click(object sender, RoutedEventArgs e)
         {
         }
