@@ -1,13 +1,15 @@
 namespace ZalmeTor.Source
 {
     /// <summary>
-    /// How a 2D control is blended over what is behind it; the value is the OpenGL destination
-    /// factor the engine uses (Normal is GL_ONE_MINUS_SRC_ALPHA, 0x0303).
+    /// How a 2D control is blended over what is behind it; the value is the OpenGL blend factor
+    /// the engine uses (Normal is GL_ONE_MINUS_SRC_ALPHA, 0x0303, the destination factor;
+    /// SourceAlpha is GL_SRC_ALPHA, 0x0302, an image's source factor).
     /// </summary>
     public enum Blend
     {
         None = 0,
         Add = 1,
+        SourceAlpha = 0x0302,
         Normal = 0x0303
     }
 
