@@ -325,19 +325,27 @@ namespace CA3DCLR
             });
         }
 
-        public static void AddScreenKeyboard(int idx, int key) => Edit(ScreenFields(idx), "keyboa", l => l.Add(key));
+        /// <summary>
+        /// Adds an input to a screen's list; one the screen holds already is not added again.
+        /// </summary>
+        static void AddOnce(List<object> inputs, int key)
+        {
+            if (!inputs.Contains(key)) inputs.Add(key);
+        }
+
+        public static void AddScreenKeyboard(int idx, int key) => Edit(ScreenFields(idx), "keyboa", l => AddOnce(l, key));
 
         public static void DeleteScreenKeyboard(int idx, int kidx) => Edit(ScreenFields(idx), "keyboa", l => l.Remove(kidx));
 
-        public static void AddScreenMouse(int idx, int key) => Edit(ScreenFields(idx), "mouses", l => l.Add(key));
+        public static void AddScreenMouse(int idx, int key) => Edit(ScreenFields(idx), "mouses", l => AddOnce(l, key));
 
         public static void DeleteScreenMouse(int idx, int kidx) => Edit(ScreenFields(idx), "mouses", l => l.Remove(kidx));
 
-        public static void AddScreenTimer2D(int idx, int key) => Edit(ScreenFields(idx), "timers", l => l.Add(key));
+        public static void AddScreenTimer2D(int idx, int key) => Edit(ScreenFields(idx), "timers", l => AddOnce(l, key));
 
         public static void DeleteScreenTimer2D(int idx, int kidx) => Edit(ScreenFields(idx), "timers", l => l.Remove(kidx));
 
-        public static void AddScreenAnimate2D(int idx, int key) => Edit(ScreenFields(idx), "animes", l => l.Add(key));
+        public static void AddScreenAnimate2D(int idx, int key) => Edit(ScreenFields(idx), "animes", l => AddOnce(l, key));
 
         public static void DeleteScreenAnimate2D(int idx, int kidx) => Edit(ScreenFields(idx), "animes", l => l.Remove(kidx));
 
@@ -642,10 +650,13 @@ namespace CA3DCLR
             Texels(At(Kind.Texture, idx, -1), width, height, texels);
         }
 
+        /// <summary>
+        /// A copy of the texture's texels, as the engine copies them into the caller's array.
+        /// </summary>
         public static byte[] GetTextureTexels(int idx)
         {
             object texels = null;
-            return Find(Kind.Texture, idx, -1)?.Extra.TryGetValue("texels", out texels) == true ? (byte[])texels : new byte[0];
+            return Find(Kind.Texture, idx, -1)?.Extra.TryGetValue("texels", out texels) == true ? (byte[])((byte[])texels).Clone() : new byte[0];
         }
 
         public static void DeleteTexture(int idx) => Delete(Kind.Texture, idx, -1);
@@ -882,14 +893,25 @@ namespace CA3DCLR
 
         static Bag Planes(int idx, int lidx) => Find(Kind.ParticleSystem, idx, lidx)?.Extra;
 
+        /// <summary>
+        /// Adds or deletes collision planes and keeps the system's plane count (copcnt) equal to
+        /// the planes it holds.
+        /// </summary>
+        static void EditPlanes(int idx, int lidx, Action<List<object>> edit)
+        {
+            Item item = Find(Kind.ParticleSystem, idx, lidx);
+            Edit(item?.Extra, "planes", edit);
+            if (item != null) item.Fields["copcnt"] = Entries(item.Extra, "planes").Count;
+        }
+
         public static void AddParticleSystemCollisionPlane(int idx, int lidx)
         {
-            Edit(Planes(idx, lidx), "planes", l => l.Add(new Bag { { "cr", 0 }, { "bf", 0.0f } }));
+            EditPlanes(idx, lidx, l => l.Add(new Bag { { "cr", 0 }, { "bf", 0.0f } }));
         }
 
         public static void DeleteParticleSystemCollisionPlane(int idx, int lidx, int pidx)
         {
-            Edit(Planes(idx, lidx), "planes", l => l.RemoveAt(pidx));
+            EditPlanes(idx, lidx, l => l.RemoveAt(pidx));
         }
 
         public static void SetParticleSystemCollisionPlane(int idx, int lidx, int pidx, int cr, float bf, object pos, object nor)

@@ -247,8 +247,8 @@ namespace CA3DCLR
 
         /// <summary>
         /// Turns a record into the engine's form: a Bag of its fields by name, lists and arrays
-        /// into List&lt;object&gt;, values as they are. A derived field hides a base field of the
-        /// same name.
+        /// into List&lt;object&gt;, values as they are. A base field that a derived field of the same
+        /// name hides is kept apart, under "BaseType.name".
         /// </summary>
         static object ToBag(object value)
         {
@@ -259,7 +259,7 @@ namespace CA3DCLR
             {
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
-                    if (!bag.ContainsKey(f.Name)) bag[f.Name] = ToBag(f.GetValue(value));
+                    bag[bag.ContainsKey(f.Name) ? t.Name + "." + f.Name : f.Name] = ToBag(f.GetValue(value));
                 }
             }
             return bag;
@@ -276,7 +276,7 @@ namespace CA3DCLR
             {
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
-                    if (seen.Add(f.Name) && bag.TryGetValue(f.Name, out object value)) f.SetValue(record, Make(value, f.FieldType));
+                    if (bag.TryGetValue(seen.Add(f.Name) ? f.Name : t.Name + "." + f.Name, out object value)) f.SetValue(record, Make(value, f.FieldType));
                 }
             }
         }
@@ -330,8 +330,9 @@ namespace CA3DCLR
 
         /// <summary>
         /// Stores a record in slot idx of the kind's table for owner sidx; a negative idx adds a new
-        /// slot. The record's fields replace the stored ones, but for the engine's own lists. Returns
-        /// the slot's index. A level the editor adds (-1) starts with its built-in camera 0 and
+        /// slot. The record's fields replace the stored ones, but for the engine's own lists (a
+        /// screen's children and inputs once made, a spline's or area's points, which only its
+        /// AddSplinePoint and AddAreaPoint change). Returns the slot's index. A level the editor adds (-1) starts with its built-in camera 0 and
         /// light 0; one read from a project (-2) gets them from the project.
         /// </summary>
         public static int UpdateItem(int type, int idx, int sidx, object record)
@@ -352,9 +353,31 @@ namespace CA3DCLR
                 // The lists the engine keeps itself (screen children and inputs) and their counts
                 // stay as they are once made.
                 if (fields.ContainsKey(field.Key) && (Counts.ContainsKey(field.Key) || Counts.ContainsValue(field.Key))) continue;
+                if (field.Key == "points" && (type == Kind.Spline || type == Kind.Area)) continue;
                 fields[field.Key] = field.Value;
             }
+            Shape(type, fields, record);
             return idx;
+        }
+
+        /// <summary>
+        /// The lists the engine sizes itself: a human's four frame arrays (hofcnt, vefcnt, fctime,
+        /// texidx) have five slots, idle, walk, jump, crouch and die, and an aura holds pcount
+        /// planes. The record handed in gets the sized lists back.
+        /// </summary>
+        static void Shape(int type, Bag fields, object record)
+        {
+            string[] lists = type == Kind.Human ? new[] { "hofcnt", "vefcnt", "fctime", "texidx" } : type == Kind.Aura ? new[] { "planes" } : new string[0];
+            int size = type == Kind.Human ? 5 : type == Kind.Aura ? (int)fields["pcount"] : 0;
+            foreach (string list in lists)
+            {
+                Edit(fields, list, l =>
+                {
+                    if (l.Count > size) l.RemoveRange(size, l.Count - size);
+                    while (l.Count < size) l.Add(type == Kind.Human ? 0 : (object)new Bag());
+                });
+                Fill(record, new Bag { { list, fields[list] } });
+            }
         }
 
         /// <summary>
