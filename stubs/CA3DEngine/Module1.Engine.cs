@@ -594,6 +594,18 @@ namespace CA3DCLR
             string file = Text(path) + name;
             item.Extra["file"] = file;
             if (!File.Exists(file)) return;
+            using (FileStream stream = File.OpenRead(file))
+            {
+                Picture(item, stream);
+            }
+        }
+
+        /// <summary>
+        /// Reads a picture file's content into the texture's RGBA texels, width and height; one
+        /// that System.Drawing cannot read (TGA) leaves them as they were.
+        /// </summary>
+        static void Picture(Item item, Stream file)
+        {
             try
             {
                 using (Bitmap picture = new Bitmap(file))
@@ -798,17 +810,26 @@ namespace CA3DCLR
         public static int CloneMesh(int idx, int lidx, int newlidx) => Add(Kind.StaticMesh, newlidx, Copy(Find(Kind.StaticMesh, idx, lidx)));
 
         /// <summary>
-        /// Sets the material of entry triidx of the mesh's material list. Meshes get that list from
-        /// their mesh file, which the stand-in does not read, so it stays empty.
+        /// Sets the material of entry triidx of the mesh's material list. A mesh imported from a
+        /// glTF file has one entry per primitive (see LevelLoadMesh); other meshes have none.
         /// </summary>
         public static void UpdateMeshMaterial(int idx, int lidx, int triidx, int matidx)
         {
             Edit(Find(Kind.StaticMesh, idx, lidx)?.Extra, "materials", l => ((Bag)l[triidx])["indexv"] = matidx);
         }
 
+        /// <summary>
+        /// Fills materials with the mesh's material list, each entry with the name and colours of
+        /// the material it points at (indexv).
+        /// </summary>
         public static void GetMeshMaterialList(int idx, int lidx, object materials)
         {
-            Assign(materials, Entries(Find(Kind.StaticMesh, idx, lidx)?.Extra, "materials"));
+            Assign(materials, Entries(Find(Kind.StaticMesh, idx, lidx)?.Extra, "materials").Select(e =>
+            {
+                Bag entry = new Bag(Find(Kind.Material, (int)((Bag)e)["indexv"], -1)?.Fields ?? new Bag());
+                foreach (KeyValuePair<string, object> field in (Bag)e) entry[field.Key] = field.Value;
+                return entry;
+            }));
         }
 
         public static void SetAnimateMeshCurrentAnimation(int lidx, int idx, int aidx) => At(Kind.AnimateMesh, idx, lidx).Extra["animation"] = aidx;
@@ -827,8 +848,8 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// The animations of an animated mesh come from its mesh file, which the stand-in does not
-        /// read, so the list stays empty; selected is the animation last made current, or -1.
+        /// The animations of an animated mesh, which come from its glTF file (see LevelLoadMesh);
+        /// selected is the animation last made current, or -1.
         /// </summary>
         public static void GetAnimateMeshAnimationList(int lidx, int idx, object animations, ref int selected)
         {

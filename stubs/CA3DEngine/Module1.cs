@@ -526,9 +526,10 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// Imports the model file "path + fileName" into level idx as one static mesh named after
-        /// the file; the stand-in reads no geometry, textures or materials. A missing file adds
-        /// nothing. Each start is the end of its table before the import.
+        /// Imports the model file "path + fileName" into level idx. A glTF file (.gltf, .glb) is
+        /// read through SharpGLTF (see Gltf); any other becomes one static mesh named after the
+        /// file, as the stand-in reads no other format. A missing file adds nothing. Each start is
+        /// the end of its table before the import.
         /// </summary>
         public static void LevelLoadMesh(int idx, char* fileName, char* path, ref int startMesh, ref int startAnim, ref int meshCount, ref int animCount, ref int startTex, ref int texCount, ref int startMat, ref int matCount)
         {
@@ -536,9 +537,83 @@ namespace CA3DCLR
             startAnim = Table(Kind.AnimateMesh, idx).Count;
             startTex = Table(Kind.Texture, -1).Count;
             startMat = Table(Kind.Material, -1).Count;
-            animCount = texCount = matCount = 0;
-            meshCount = File.Exists(Text(path) + Text(fileName)) ? 1 : 0;
-            if (meshCount == 1) At(Kind.StaticMesh, Add(Kind.StaticMesh, idx), idx).Fields["nameom"] = Path.GetFileNameWithoutExtension(Text(fileName));
+            meshCount = animCount = texCount = matCount = 0;
+            string file = Text(path) + Text(fileName), name = Path.GetFileNameWithoutExtension(Text(fileName));
+            if (!File.Exists(file)) return;
+            string extension = Path.GetExtension(file).ToLowerInvariant();
+            if (extension == ".gltf" || extension == ".glb") Gltf(idx, file, Text(path), name, ref meshCount, ref animCount, ref texCount, ref matCount);
+            else
+            {
+                meshCount = 1;
+                At(Kind.StaticMesh, Add(Kind.StaticMesh, idx), idx).Fields["nameom"] = name;
+            }
+        }
+
+        /// <summary>
+        /// Imports a glTF file into level idx, each item added at the end of its table: every
+        /// image becomes a texture named after its file (or the model and its index), its picture
+        /// read as LoadTexture reads one; every material a material of that name, with its base
+        /// colour and texture. A file with animations then becomes one animated mesh named name,
+        /// with one animation per glTF animation (1000 ticks a second, its duration in ticks) and
+        /// the first current; a file without, one static mesh per glTF mesh, named after the mesh
+        /// (or name), whose material list holds one entry per primitive, pointing at its material
+        /// (0, the default material, for none). A file SharpGLTF cannot read throws.
+        /// </summary>
+        static void Gltf(int idx, string file, string folder, string name, ref int meshCount, ref int animCount, ref int texCount, ref int matCount)
+        {
+            SharpGLTF.Schema2.ModelRoot model = SharpGLTF.Schema2.ModelRoot.Load(file);
+            int startTex = Table(Kind.Texture, -1).Count, startMat = Table(Kind.Material, -1).Count;
+            foreach (SharpGLTF.Schema2.Image image in model.LogicalImages)
+            {
+                Item texture = new Item { Type = Kind.Texture };
+                string source = image.Content.SourcePath, own = string.IsNullOrEmpty(image.Name) ? name + image.LogicalIndex : image.Name;
+                texture.Fields["name"] = string.IsNullOrEmpty(source) ? own + "." + image.Content.FileExtension : Path.GetFileName(source);
+                texture.Fields["path"] = folder;
+                texture.Fields["gradient"] = false;
+                using (Stream picture = image.Content.Open())
+                {
+                    Picture(texture, picture);
+                }
+                Add(Kind.Texture, -1, texture);
+            }
+            foreach (SharpGLTF.Schema2.Material material in model.LogicalMaterials)
+            {
+                Item item = new Item { Type = Kind.Material };
+                SharpGLTF.Schema2.MaterialChannel? channel = material.FindChannel("BaseColor");
+                // glTF's base colour is white when the file gives none; the editor packs colours
+                // as RGBA, a byte each.
+                System.Numerics.Vector4 color = channel?.Color ?? System.Numerics.Vector4.One;
+                int Byte(float value) => (int)Math.Round(value * 255.0f);
+                item.Fields["materialName"] = material.Name;
+                item.Fields["diffus"] = Byte(color.X) << 24 | Byte(color.Y) << 16 | Byte(color.Z) << 8 | Byte(color.W);
+                item.Fields["tdiffu"] = channel?.Texture?.PrimaryImage is SharpGLTF.Schema2.Image image ? startTex + image.LogicalIndex : -1;
+                Add(Kind.Material, -1, item);
+            }
+            texCount = model.LogicalImages.Count;
+            matCount = model.LogicalMaterials.Count;
+            if (model.LogicalAnimations.Count > 0)
+            {
+                Item mesh = new Item { Type = Kind.AnimateMesh };
+                mesh.Fields["nameom"] = name;
+                mesh.Fields["acount"] = model.LogicalAnimations.Count;
+                mesh.Fields["curani"] = 0;
+                mesh.Extra["animation"] = 0;
+                mesh.Extra["animations"] = model.LogicalAnimations.Select(a => (object)new Bag
+                {
+                    { "indexa", a.LogicalIndex }, { "ticsec", 1000 }, { "ticsde", 1000 }, { "durati", a.Duration * 1000.0f }, { "animationName", a.Name }
+                }).ToList();
+                Add(Kind.AnimateMesh, idx, mesh);
+                animCount = 1;
+                return;
+            }
+            foreach (SharpGLTF.Schema2.Mesh gltf in model.LogicalMeshes)
+            {
+                Item mesh = new Item { Type = Kind.StaticMesh };
+                mesh.Fields["nameom"] = string.IsNullOrEmpty(gltf.Name) ? name : gltf.Name;
+                mesh.Extra["materials"] = gltf.Primitives.Select(p => (object)new Bag { { "indexv", p.Material == null ? 0 : startMat + p.Material.LogicalIndex } }).ToList();
+                Add(Kind.StaticMesh, idx, mesh);
+            }
+            meshCount = model.LogicalMeshes.Count;
         }
 
         #endregion

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using CA3DCLR;
+using Xunit;
+
+namespace ZalmeTor.Tests
+{
+    /// <summary>
+    /// The engine stand-in as the editor's wrapper (CA3DCLR.CA3D) calls it.
+    /// </summary>
+    public class EngineTests
+    {
+        [Fact]
+        public unsafe void AGltfFileImportsItsPictureMaterialAndAnimatedMesh()
+        {
+            // One triangle, then the animation's two times (0 s and 2 s) and two positions.
+            float[] data = { 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 2, 0, 0, 0, 0, 1, 0 };
+            string buffer = Convert.ToBase64String(data.SelectMany(BitConverter.GetBytes).ToArray());
+            string picture;
+            using (Bitmap bitmap = new Bitmap(2, 1))
+            using (MemoryStream png = new MemoryStream())
+            {
+                bitmap.Save(png, ImageFormat.Png);
+                picture = Convert.ToBase64String(png.ToArray());
+            }
+            string folder = Path.Combine(Path.GetTempPath(), "gltf_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + "Sword.gltf", ("{'asset':{'version':'2.0'},'scene':0,'scenes':[{'nodes':[0]}],'nodes':[{'mesh':0}]," +
+                "'meshes':[{'name':'Blade','primitives':[{'attributes':{'POSITION':0},'material':0}]}]," +
+                "'materials':[{'name':'Steel','pbrMetallicRoughness':{'baseColorTexture':{'index':0}}}]," +
+                "'textures':[{'source':0}],'images':[{'uri':'data:image/png;base64," + picture + "'}]," +
+                "'animations':[{'name':'Swing','channels':[{'sampler':0,'target':{'node':0,'path':'translation'}}],'samplers':[{'input':1,'output':2}]}]," +
+                "'accessors':[{'bufferView':0,'componentType':5126,'count':3,'type':'VEC3','min':[0,0,0],'max':[1,1,0]}," +
+                "{'bufferView':1,'componentType':5126,'count':2,'type':'SCALAR','min':[0],'max':[2]},{'bufferView':2,'componentType':5126,'count':2,'type':'VEC3'}]," +
+                "'bufferViews':[{'buffer':0,'byteLength':36},{'buffer':0,'byteOffset':36,'byteLength':8},{'buffer':0,'byteOffset':44,'byteLength':24}]," +
+                "'buffers':[{'byteLength':68,'uri':'data:application/octet-stream;base64," + buffer + "'}]}").Replace('\'', '"'));
+
+            // As CA3D.LevelLoadMesh_CA3D and the getters pass it on; CA3D itself is a WPF HwndHost,
+            // which Mono cannot load.
+            int level = Module1.AddLevel();
+            int startMesh = 0, startAnim = 0, meshCount = -1, animCount = -1, startTex = 0, texCount = -1, startMat = 0, matCount = -1;
+            Module1.LevelLoadMesh(level, Module1.StringToWChar("Sword.gltf"), Module1.StringToWChar(folder), ref startMesh, ref startAnim, ref meshCount, ref animCount, ref startTex, ref texCount, ref startMat, ref matCount);
+
+            // A file with an animation is one animated mesh, named after the file.
+            Assert.Equal(new[] { 0, 1, 1, 1 }, new[] { meshCount, animCount, texCount, matCount });
+            CA3D_ANIMATEMESH mesh = new CA3D_ANIMATEMESH();
+            Module1.GetItem((int)IDLIST.I_CAANIMATEMESH, startAnim, level, mesh);
+            Assert.Equal("Sword", mesh.nameom);
+            int selected = -1;
+            List<CA3D_ANIMATION> animations = new List<CA3D_ANIMATION>();
+            Module1.GetAnimateMeshAnimationList(level, startAnim, animations, ref selected);
+            CA3D_ANIMATION animation = Assert.Single(animations);
+            Assert.Equal(("Swing", 1000, 2000.0f, 0), (animation.namean, animation.ticsec, animation.durati, selected));
+            CA3D_MATERIAL material = new CA3D_MATERIAL();
+            Module1.GetItem((int)IDLIST.I_CAMATERIAL, startMat, -1, material);
+            Assert.Equal(("Steel", startTex), (material.namemt, material.tdiffu));
+            CA3D_TEXTURE texture = new CA3D_TEXTURE();
+            Module1.GetItem((int)IDLIST.I_CATEXTURE, startTex, -1, texture);
+            Assert.Equal(("Sword0.png", folder, 2, 1), (texture.name, texture.path, texture.width, texture.height));
+            Directory.Delete(folder, true);
+        }
+    }
+}
