@@ -332,8 +332,9 @@ namespace CA3DCLR
         /// Stores a record in slot idx of the kind's table for owner sidx; a negative idx adds a new
         /// slot. The record's fields replace the stored ones, but for the engine's own lists (a
         /// screen's children and inputs once made, a spline's or area's points, which only its
-        /// AddSplinePoint and AddAreaPoint change). Returns the slot's index. A level the editor adds (-1) starts with its built-in camera 0 and
-        /// light 0; one read from a project (-2) gets them from the project.
+        /// AddSplinePoint and AddAreaPoint change). Returns the slot's index. A level the editor
+        /// adds (-1) starts with its built-in camera 0 and light 0; one read from a project (-2)
+        /// gets them from the project.
         /// </summary>
         public static int UpdateItem(int type, int idx, int sidx, object record)
         {
