@@ -93,8 +93,9 @@ namespace ZalmeTor.Controls
                 lvl.blenpr = astLvlBlenSh.SelectedIndex;
                 lvl.curcam = astLvlCamera.SelectedIndex;
                 lvl.resact = astLvlAction.SelectedIndex;
-                lvl.loadpb = astLvlPrgsBa.SelectedIndex;
+                // The picker's Remove leaves an asset in no screen: the level then has no bar.
                 lvl.loadps = astLvlPrgsBa.SelectedObject.SceneIndex;
+                lvl.loadpb = lvl.loadps != -1 ? astLvlPrgsBa.SelectedIndex : -1;
                 lvl.curlig = astLvlLighti.SelectedIndex;
                 if (o != null)
                     lvl.charac = new CA3D_COBJECT(o.Index, o.SceneIndex, (int)o.Type);

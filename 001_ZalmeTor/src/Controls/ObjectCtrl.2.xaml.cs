@@ -80,8 +80,8 @@ namespace ZalmeTor.Controls
                 if (cbxAmeAnimat.SelectedItem != null)
                 {
                     CA3D_ANIMATION proper = cbxAmeAnimat.SelectedItem as CA3D_ANIMATION;
-                    SceneCtrl.TimeLineCtrl.Time = ((AnimateMesh)obj).GetCurrentAnimationTime();
                     SceneCtrl.TimeLineCtrl.Duration = proper.durati;
+                    SceneCtrl.TimeLineCtrl.Time = ((AnimateMesh)obj).GetCurrentAnimationTime();
                     // ticsec is scaled down by 1000 for the timeline. For example, 1000 ticks per
                     // second gives a speed of 1.0, the inverse of the factor used when writing the
                     // speed back.

@@ -455,6 +455,7 @@ namespace ZalmeTor.Controls
                     Editing = true;
                     CA3D_ANIMATION anim = cbxAmeAnimat.SelectedItem as CA3D_ANIMATION;
                     (obj as Model.AnimateMesh).SetCurrentAnimationSpeed((float)nudAmeSpeeda.Number * 1000f, 1f);
+                    anim.ticsec = (int)Math.Round(nudAmeSpeeda.Number * 1000);
                     UpdateTimeLine();
                     Editing = false;
                 }

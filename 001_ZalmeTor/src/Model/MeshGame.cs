@@ -1,4 +1,4 @@
-using CA3DCLR;
+﻿using CA3DCLR;
 using ZalmeTor.Source;
 using System.Collections.Generic;
 
@@ -76,11 +76,12 @@ namespace ZalmeTor.Model
 
         public void SetCurrentAnimation(int aidx)
         {
-            // Only calls the engine when the index differs from the cached one;
-            // CurrentAnimationIndex is not updated here, so it stays at the value from the last
-            // GetAnimationList.
+            // Only calls the engine when the index differs from the cached one, and caches it.
             if (aidx != CurrentAnimationIndex)
+            {
                 MainWindow.EVNEBEX.SetAnimateMeshCurrentAnimation_CA3D(SceneIndex, Index, aidx);
+                CurrentAnimationIndex = aidx;
+            }
         }
 
         public void SetCurrentAnimationTime(float time)

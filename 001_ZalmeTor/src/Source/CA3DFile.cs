@@ -519,7 +519,8 @@ namespace ZalmeTor.Source
                 {
                     foreach (Asset en in sl)
                     {
-                        if (en != null)
+                        // Index -1 is a "nothing picked" placeholder, which has nothing to save.
+                        if (en != null && en.Index >= 0)
                         {
                             string fname = AssetDirectory + en.Name + ".cast";
                             
