@@ -55,7 +55,7 @@ namespace ZalmeTor.Tests
         }
 
         [Fact]
-        public unsafe void AGltfFileImportsItsPictureMaterialAndAnimatedMesh()
+        public unsafe void AGltfFileImportsItsPictureMaterialAndAnimatedMeshAndKeepsAnAnimationsSpeed()
         {
             // One triangle, then the animation's two times (0 s and 2 s) and two positions.
             float[] data = { 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 2, 0, 0, 0, 0, 1, 0 };
@@ -71,9 +71,10 @@ namespace ZalmeTor.Tests
             Directory.CreateDirectory(folder);
             File.WriteAllText(folder + "Sword.gltf", ("{'asset':{'version':'2.0'},'scene':0,'scenes':[{'nodes':[0]}],'nodes':[{'mesh':0}]," +
                 "'meshes':[{'name':'Blade','primitives':[{'attributes':{'POSITION':0},'material':0}]}]," +
-                "'materials':[{'name':'Steel','pbrMetallicRoughness':{'baseColorTexture':{'index':0}}}]," +
+                "'materials':[{'pbrMetallicRoughness':{'baseColorTexture':{'index':0}}}]," +
                 "'textures':[{'source':0}],'images':[{'uri':'data:image/png;base64," + picture + "'}]," +
-                "'animations':[{'name':'Swing','channels':[{'sampler':0,'target':{'node':0,'path':'translation'}}],'samplers':[{'input':1,'output':2}]}]," +
+                "'animations':[{'name':'Swing','channels':[{'sampler':0,'target':{'node':0,'path':'translation'}}],'samplers':[{'input':1,'output':2}]}," +
+                "{'name':'Thrust','channels':[{'sampler':0,'target':{'node':0,'path':'translation'}}],'samplers':[{'input':1,'output':2}]}]," +
                 "'accessors':[{'bufferView':0,'componentType':5126,'count':3,'type':'VEC3','min':[0,0,0],'max':[1,1,0]}," +
                 "{'bufferView':1,'componentType':5126,'count':2,'type':'SCALAR','min':[0],'max':[2]},{'bufferView':2,'componentType':5126,'count':2,'type':'VEC3'}]," +
                 "'bufferViews':[{'buffer':0,'byteLength':36},{'buffer':0,'byteOffset':36,'byteLength':8},{'buffer':0,'byteOffset':44,'byteLength':24}]," +
@@ -93,14 +94,21 @@ namespace ZalmeTor.Tests
             int selected = -1;
             List<CA3D_ANIMATION> animations = new List<CA3D_ANIMATION>();
             Module1.GetAnimateMeshAnimationList(level, startAnim, animations, ref selected);
-            CA3D_ANIMATION animation = Assert.Single(animations);
-            Assert.Equal(("Swing", 1000, 2000.0f, 0), (animation.namean, animation.ticsec, animation.durati, selected));
+            Assert.Equal(("Swing", 1000, 2000.0f, 0), (animations[0].namean, animations[0].ticsec, animations[0].durati, selected));
+            // The Speed box of the second animation, as AnimateMesh passes it on.
+            Module1.SetAnimateMeshCurrentAnimation(level, startAnim, 1);
+            Module1.SetAnimateMeshCurrentAnimationSpeed(level, startAnim, 500.0f, 1.0f);
+            Module1.GetAnimateMeshAnimationList(level, startAnim, animations, ref selected);
+            Assert.Equal(new[] { 1000, 500 }, animations.Select(a => a.ticsec));
+            // The unnamed material and the embedded picture are named after the model, and the
+            // picture is written beside it, so an Open finds the texture's file.
             CA3D_MATERIAL material = new CA3D_MATERIAL();
             Module1.GetItem((int)IDLIST.I_CAMATERIAL, startMat, -1, material);
-            Assert.Equal(("Steel", startTex), (material.namemt, material.tdiffu));
+            Assert.Equal(("Sword0", startTex), (material.namemt, material.tdiffu));
             CA3D_TEXTURE texture = new CA3D_TEXTURE();
             Module1.GetItem((int)IDLIST.I_CATEXTURE, startTex, -1, texture);
             Assert.Equal(("Sword0.png", folder, 2, 1), (texture.name, texture.path, texture.width, texture.height));
+            Assert.True(File.Exists(texture.path + texture.name));
             Directory.Delete(folder, true);
         }
     }

@@ -853,9 +853,16 @@ namespace CA3DCLR
             return Find(Kind.AnimateMesh, idx, lidx)?.Extra.TryGetValue("time", out time) == true ? (float)time : 0.0f;
         }
 
+        /// <summary>
+        /// Sets the current animation's ticks per second; xspeed, the timeline's playback
+        /// multiplier, is not kept, as the stand-in plays nothing.
+        /// </summary>
         public static void SetAnimateMeshCurrentAnimationSpeed(int lidx, int idx, float speed, float xspeed)
         {
-            At(Kind.AnimateMesh, idx, lidx).Extra["speed"] = speed;
+            Bag extra = At(Kind.AnimateMesh, idx, lidx).Extra;
+            List<object> animations = Entries(extra, "animations");
+            if (extra.TryGetValue("animation", out object current) && (int)current >= 0 && (int)current < animations.Count)
+                ((Bag)animations[(int)current])["ticsec"] = (int)Math.Round(speed);
         }
 
         /// <summary>

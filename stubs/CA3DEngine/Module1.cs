@@ -576,12 +576,14 @@ namespace CA3DCLR
         /// <summary>
         /// Imports a glTF file into level idx, each item added at the end of its table: every
         /// image becomes a texture named after its file (or the model and its index), its picture
-        /// read as LoadTexture reads one; every material a material of that name, with its base
-        /// colour and texture. A file with animations then becomes one animated mesh named name,
-        /// with one animation per glTF animation (1000 ticks a second, its duration in ticks) and
-        /// the first current; a file without, one static mesh per glTF mesh, named after the mesh
-        /// (or name), whose material list holds one entry per primitive, pointing at its material
-        /// (0, the default material, for none). A file SharpGLTF cannot read throws.
+        /// read as LoadTexture reads one and, when embedded in the model, written beside it under
+        /// that name; every material a material of its name (or the model and its index), with
+        /// its base colour and texture. A file with animations then becomes one animated mesh
+        /// named name, with one animation per glTF animation (1000 ticks a second, its duration in
+        /// ticks) and the first current; a file without, one static mesh per glTF mesh, named
+        /// after the mesh (or name), whose material list holds one entry per primitive, pointing
+        /// at its material (0, the default material, for none). A file SharpGLTF cannot read
+        /// throws.
         /// </summary>
         static void Gltf(int idx, string file, string folder, string name, ref int meshCount, ref int animCount, ref int texCount, ref int matCount)
         {
@@ -594,6 +596,7 @@ namespace CA3DCLR
                 texture.Fields["name"] = string.IsNullOrEmpty(source) ? own + "." + image.Content.FileExtension : Path.GetFileName(source);
                 texture.Fields["path"] = folder;
                 texture.Fields["gradient"] = false;
+                if (string.IsNullOrEmpty(source)) image.Content.SaveToFile(folder + texture.Fields["name"]);
                 using (Stream picture = image.Content.Open())
                 {
                     Picture(texture, picture);
@@ -608,7 +611,7 @@ namespace CA3DCLR
                 // as RGBA, a byte each.
                 System.Numerics.Vector4 color = channel?.Color ?? System.Numerics.Vector4.One;
                 int Byte(float value) => (int)Math.Round(value * 255.0f);
-                item.Fields["materialName"] = material.Name;
+                item.Fields["materialName"] = string.IsNullOrEmpty(material.Name) ? name + material.LogicalIndex : material.Name;
                 item.Fields["diffus"] = Byte(color.X) << 24 | Byte(color.Y) << 16 | Byte(color.Z) << 8 | Byte(color.W);
                 item.Fields["tdiffu"] = channel?.Texture?.PrimaryImage is SharpGLTF.Schema2.Image image ? startTex + image.LogicalIndex : -1;
                 Add(Kind.Material, -1, item);
