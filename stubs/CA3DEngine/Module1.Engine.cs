@@ -861,8 +861,8 @@ namespace CA3DCLR
         {
             Bag extra = At(Kind.AnimateMesh, idx, lidx).Extra;
             List<object> animations = Entries(extra, "animations");
-            if (extra.TryGetValue("animation", out object current) && (int)current >= 0 && (int)current < animations.Count)
-                ((Bag)animations[(int)current])["ticsec"] = (int)Math.Round(speed);
+            if (extra.TryGetValue("animation", out object current) && current is int i && i >= 0 && i < animations.Count)
+                ((Bag)animations[i])["ticsec"] = (int)Math.Round(speed);
         }
 
         /// <summary>

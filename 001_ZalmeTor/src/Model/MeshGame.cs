@@ -1,4 +1,4 @@
-﻿using CA3DCLR;
+using CA3DCLR;
 using ZalmeTor.Source;
 using System.Collections.Generic;
 
