@@ -512,6 +512,7 @@ namespace ZalmeTor.Controls {
             nudJBYLim.Number    = joy.diry;
             nudJBRadius.Number  = joy.radi;
             cbxJBShader.SelectedObject = wnd.resources.GetShader(joy.progid);
+            cbxJBAction.SelectedObject = wnd.resources.GetAction(joy.action);
             cbxJBBackBlend.SelectedValue = joy.bblend;
             cbxJBHoverBlend.SelectedValue= joy.hblend;
             cbxJBButtonBlend.SelectedValue=joy.ublend;
@@ -828,6 +829,7 @@ namespace ZalmeTor.Controls {
             joy.diry    = (float)nudJBYLim.Number;
             joy.radi    = (float)nudJBRadius.Number;
             joy.progid  = cbxJBShader.SelectedObject.Index;
+            joy.action  = cbxJBAction.SelectedObject.Index;
             joy.backid  = cbxJBBackTexture.SelectedObject.Index;
             joy.buttid  = cbxJBButtonTexture.SelectedObject.Index;
             joy.bblend  = (int)cbxJBBackBlend.SelectedValue;
@@ -1481,11 +1483,11 @@ namespace ZalmeTor.Controls {
         }
 
         private void BtnVdoPlay_Click(object sender, RoutedEventArgs e) {
-
+            MainWindow.EVNEBEX.VideoCtrlPlayPause_CA3D(control.Index, control.SceneIndex, true);
         }
 
         private void BtnVdoStop_Click(object sender, RoutedEventArgs e) {
-
+            MainWindow.EVNEBEX.VideoCtrlPlayPause_CA3D(control.Index, control.SceneIndex, false);
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace ZalmeTor.Controls
                     {
                         // The asset list is rebuilt only when it shows a type that this import can
                         // add to.
-                        if (wnd.assetlist.CurrentType == ResourceType.StaticMesh || wnd.assetlist.CurrentType == ResourceType.AnimateMesh || wnd.assetlist.CurrentType == ResourceType.Texture)
+                        if (wnd.assetlist.CurrentType == ResourceType.StaticMesh || wnd.assetlist.CurrentType == ResourceType.AnimateMesh || wnd.assetlist.CurrentType == ResourceType.Texture || wnd.assetlist.CurrentType == ResourceType.Material)
                             wnd.assetlist.RefreshList();
 
                         // nFile below the number of picked files means at least one file was
