@@ -1404,7 +1404,7 @@ namespace ZalmeTor.Controls
             }
             else
             {
-                if (e.Key == Key.Delete)
+                if (e.Key == Key.Delete && !tbxSearch.IsKeyboardFocusWithin)
                 {
                     DeleteSelectedItems();
                     e.Handled = true;
