@@ -57,7 +57,6 @@ namespace ZalmeTor.Controls
                 // below back into a shader or restarting the refresh timer while the object is
                 // switched.
                 tag = null;
-                if (PreAsset != tag) codeEditor.ClearUndoRedo();
                 if (value is Shader)
                 {
                     tblTitle.Text = (value as Shader).Name;
@@ -76,6 +75,8 @@ namespace ZalmeTor.Controls
                     imgLock.Visibility = (value as ActionGame).Lock ? Visibility.Visible : Visibility.Collapsed;
                 }
                 codeEditor.Format();
+                if (PreAsset != value) codeEditor.ClearUndoRedo();
+                PreAsset = value;
                 // Assigned only after the text is loaded and formatted, so later edits are written
                 // back only to this object.
                 tag = value;
