@@ -34,7 +34,7 @@ namespace ZalmeTor.Controls
         private void TbxName_NameChanged(object sender, TextChangedEventArgs e)
         {
             // Unchanged text skips the reference rewrite and the window refresh.
-            if (shader.Name != tbxName.Text)
+            if (shader != null && shader.Name != tbxName.Text)
             {
                 // Runs before the name is assigned, so RenameAsset still gets the shader under its
                 // old name.
