@@ -1048,7 +1048,8 @@ namespace ZalmeTor.Controls {
         /// the new name.
         /// </summary>
         private void TbxName_NameChanged(object sender, TextChangedEventArgs e) {
-            ReferenceChecker.RenameAsset(control, tbxName.Text);
+            if(loaded)
+                ReferenceChecker.RenameAsset(control, tbxName.Text);
             UpdateControl();
         }
         private void CpkColor_SelectedColorChanged(object sender, RoutedEventArgs e) {
@@ -1331,7 +1332,7 @@ namespace ZalmeTor.Controls {
         /// without changing any size.
         /// </summary>
         private void CbxPgbPrType_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            if(cbxPgbPrType.SelectedIndex == 1) {
+            if(loaded && cbxPgbPrType.SelectedIndex == 1) {
                 // Cleared so that handlers guarded by loaded ignore the programmatic writes to
                 // nudW, nudH and nudPgbMargin below. It is set back to true before UpdateControl,
                 // which has its own loaded check.
