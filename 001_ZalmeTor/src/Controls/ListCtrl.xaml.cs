@@ -146,7 +146,7 @@ namespace ZalmeTor.Controls
             if (SelectedType == DataType.Boolean)
                 value = cbxBool.SelectedIndex;
             else if (SelectedType == DataType.Letter)
-                value = tbxString.Text[0];
+                value = tbxString.Text.Length > 0 ? tbxString.Text[0] : 0;
             else
                 value = nudValue.Number;
             return value;
@@ -158,7 +158,7 @@ namespace ZalmeTor.Controls
             if (SelectedItemType == DataType.Boolean)
                 value = cbxItemBool.SelectedIndex;
             else if (SelectedItemType == DataType.Letter)
-                value = tbxItemString.Text[0];
+                value = tbxItemString.Text.Length > 0 ? tbxItemString.Text[0] : 0;
             else
                 value = nudItemValue.Number;
             return value;
