@@ -208,6 +208,19 @@ namespace ZalmeTor.Controls
                             case ResourceType.KeyboardKey:
                             case ResourceType.AxisDirection:
                             case ResourceType.HumanAnimateType:
+                            case ResourceType.AnimateControl:
+                            case ResourceType.Animate3DType:
+                            case ResourceType.Animate2DType:
+                            case ResourceType.Compare:
+                            case ResourceType.ControllerType:
+                            case ResourceType.RotationAxis:
+                            case ResourceType.ObjectType:
+                            case ResourceType.LightType:
+                            case ResourceType.AreaActionType:
+                            case ResourceType.InputType:
+                            case ResourceType.OperationSystemType:
+                            case ResourceType.TimeFormat:
+                            case ResourceType.ControlType:
 
                                 // For these enum-backed types the chosen enum member is stored in
                                 // Value, not SubType. Selecting it here runs
