@@ -578,8 +578,8 @@ namespace ZalmeTor.Controls
             amesh.playan = chxAmePlayAn.IsChecked == true;
             amesh.stopaf = chxAmeSAfter.IsChecked == true;
             amesh.action = astAmeAction.SelectedObject?.Index ?? -1;
-            // A selected animation is required here; with no selection this dereferences null.
-            amesh.curani = (cbxAmeAnimat.SelectedItem as CA3D_ANIMATION).indexa;
+            // With no animation selected, the current animation index is kept.
+            amesh.curani = (cbxAmeAnimat.SelectedItem as CA3D_ANIMATION)?.indexa ?? amesh.curani;
             GetPhysixValues(amesh.physix);
             Editing = false;
         }
