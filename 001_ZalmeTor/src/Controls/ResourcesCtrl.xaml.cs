@@ -956,15 +956,17 @@ namespace ZalmeTor.Controls
                 else
                 {
                     bool found = false;
-                    while (treeViewItem.Parent is TreeViewItem)
+                    TreeViewItem node = treeViewItem;
+                    while (node.Parent is TreeViewItem)
                     {
-                        Asset asset2 = (treeViewItem.Parent as TreeViewItem).Tag as Asset;
-                        if (asset2 != null && asset2.AssetType == ResourceType.Screen || asset2.AssetType == ResourceType.Level)
+                        Asset asset2 = (node.Parent as TreeViewItem).Tag as Asset;
+                        if (asset2 != null && (asset2.AssetType == ResourceType.Screen || asset2.AssetType == ResourceType.Level))
                         {
                             found = true;
                             App.MainWin.resources.PasteAssets(asset2.Index);
                             break;
                         }
+                        node = node.Parent as TreeViewItem;
                     }
                     if (!found) App.MainWin.resources.PasteAssets(-1);
                 }
