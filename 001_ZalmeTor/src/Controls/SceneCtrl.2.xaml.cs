@@ -47,7 +47,10 @@ namespace ZalmeTor.Controls
                         // The folder path is checked before the wait cursor is set, so this early
                         // return leaves no cursor override behind.
                         if (Utils.EnglishPathChecker(path) == false)
+                        {
+                            Loaded = true;
                             return;
+                        }
 
                         Mouse.OverrideCursor = Cursors.Wait;
 
