@@ -113,8 +113,10 @@ namespace ZalmeTor.Controls {
 
                 // A new image texture with no address and no in-memory bitmap opens the file
                 // dialog at once.
-                if (string.IsNullOrEmpty(texture.Address) && texture.Type == 0 && !(texture.Image is WriteableBitmap))
+                if (string.IsNullOrEmpty(texture.Address) && texture.Type == 0 && !(texture.Image is WriteableBitmap)) {
+                    IsEditing = false;
                     SelectImage();
+                }
 
                 UpdateImage();
                 IsEditing = false;
