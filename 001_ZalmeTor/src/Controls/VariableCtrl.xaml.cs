@@ -106,8 +106,8 @@ namespace ZalmeTor.Controls
                     nudValue.Visibility = Visibility.Hidden;
                     tbxString.Visibility = Visibility.Hidden;
                     vbxVector.Visibility = Visibility.Hidden;
-                    // The stored value becomes the combo index: 0 is False, 1 is True.
-                    cbxBool.SelectedIndex = (int)variable.variable.value;
+                    // The stored value becomes the combo index: 0 is False, any other value is True.
+                    cbxBool.SelectedIndex = variable.variable.value != 0 ? 1 : 0;
                 }
                 else if (SelectedType == DataType.Letter)
                 {
