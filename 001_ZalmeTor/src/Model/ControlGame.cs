@@ -120,6 +120,10 @@ namespace ZalmeTor.Model
                 AddToSaveList();
                 // Cleared first; otherwise the entries would be added twice to the engine and to
                 // the reference checker.
+                foreach (var item in variables.ToArray())
+                    DeleteVariable(item);
+                foreach (var item in lists.ToArray())
+                    DeleteList(item);
                 variables.Clear();
                 lists.Clear();
                 foreach (var item in game.variables)
@@ -185,17 +189,18 @@ namespace ZalmeTor.Model
             {
                 foreach (UsageReference item in References)
                 {
-                    // Swaps the old index for the new one in the engine. The local lists only have
-                    // the old index removed here.
+                    // Swaps the old index for the new one in the engine and in the local lists.
                     if (item.Property.SubName == "vidx")
                     {
                         variables?.Remove(item.Property.Index);
+                        variables?.Add(item.Object.Index);
                         MainWindow.EVNEBEX.AddDeleteFileVariable_CA3D(Index, item.Property.Index, false);
                         MainWindow.EVNEBEX.AddDeleteFileVariable_CA3D(Index, item.Object.Index, true);
                     }
                     else if (item.Property.SubName == "lidx")
                     {
                         lists?.Remove(item.Property.Index);
+                        lists?.Add(item.Object.Index);
                         MainWindow.EVNEBEX.AddDeleteFileList_CA3D(Index, item.Property.Index, false);
                         MainWindow.EVNEBEX.AddDeleteFileList_CA3D(Index, item.Object.Index, true);
                     }
