@@ -68,6 +68,7 @@ namespace ZalmeTor.Model
             // Action references carry no level, so -1 is passed in its place.
             ReferenceChecker.AddProperty(this, new Property(0, "action", "Action", ""), ResourceType.Action, controller.action, -1);
             ReferenceChecker.AddProperty(this, new Property(0, "actioi", "Inverse Action", ""), ResourceType.Action, controller.actioi, -1);
+            ReferenceChecker.AddProperty(this, new Property(0, "objecf", "First Object", ""), (ResourceType)controller.objecf.type, controller.objecf.index, controller.objecf.level);
             ReferenceChecker.AddProperty(this, new Property(0, "objecs", "Second Object", ""), (ResourceType)controller.objecs.type, controller.objecs.index, controller.objecs.level);
         }
 
