@@ -75,7 +75,8 @@ namespace ZalmeTor.Model
         public void RefrenceDeleting(UsageReference usage)
         {
             MainWindow.EVNEBEX.GetGroup_CA3D(Index, SceneIndex, group);
-            group.GetType().GetField(usage.Property.Name).SetValue(group, 0);
+            var member = usage.Object.GetCA3DObject();
+            if (group.@object != null) group.@object.RemoveAll(o => o.index == member.index && o.level == member.level);
             MainWindow.EVNEBEX.UpdateGroup_CA3D(Index, SceneIndex, group);
             AddToSaveList();
         }
