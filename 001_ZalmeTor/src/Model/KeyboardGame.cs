@@ -106,6 +106,7 @@ namespace ZalmeTor.Model
         public void UndoRedoOperation(object obj)
         {
             keyboard = obj as CA3D_KEYBOARD;
+            Key = (KeyName)keyboard.keycod;
             MainWindow.EVNEBEX.UpdateKeyboard_CA3D(Index, SceneIndex, keyboard);
             AddToSaveList();
         }
