@@ -353,12 +353,20 @@ namespace ZalmeTor.Model
             // Stopped first so the tick fires only once per CheckLoad call.
             Timer.Stop();
 
-            LoadLevel();
+            try
+            {
+                LoadLevel();
 
-            Loaded = true;
-            App.MainWin.AddLoadingValue(4);
-            Thread.Sleep(100);
-            App.MainWin.CloseLoading();
+                Loaded = true;
+                App.MainWin.AddLoadingValue(4);
+                Thread.Sleep(100);
+                App.MainWin.CloseLoading();
+            }
+            catch (Exception ex)
+            {
+                App.MainWin.CloseLoading();
+                ErrorHandler.Handle(ex, true);
+            }
         }
 
         public void AddTexture(Int32 idx)
@@ -410,8 +418,8 @@ namespace ZalmeTor.Model
 
         public void RefrenceDeleting(UsageReference usage)
         {
-            if (usage.Property.Name == "textureidx") MainWindow.EVNEBEX.DeleteLevelTexture_CA3D(Index, usage.Object.Index);
-            else if (usage.Property.Name == "soundfileidx") MainWindow.EVNEBEX.DeleteLevelSoundFile_CA3D(Index, usage.Object.Index);
+            if (usage.Property.Name == "textureidx") { Texture.Remove(usage.Object.Index); MainWindow.EVNEBEX.DeleteLevelTexture_CA3D(Index, usage.Object.Index); }
+            else if (usage.Property.Name == "soundfileidx") { SoundFile.Remove(usage.Object.Index); MainWindow.EVNEBEX.DeleteLevelSoundFile_CA3D(Index, usage.Object.Index); }
             else if (usage.Property.Name == "charac")
             {
                 // The engine copy is read back first so the update below does not overwrite
@@ -454,6 +462,7 @@ namespace ZalmeTor.Model
         {
             // Unknown tags map to 0, which is also the first id AddCollisionTag hands out, so a
             // missing tag and the first registered tag look alike.
+            if (CollisionIDs == null) return 0;
             if(CollisionIDs.ContainsKey(tag)) return CollisionIDs[tag];
             return 0;
         }
