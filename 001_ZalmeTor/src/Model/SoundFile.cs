@@ -66,9 +66,9 @@ namespace ZalmeTor.Model
         {
             if (!string.IsNullOrEmpty(Address) && !string.IsNullOrEmpty(FileName))
             {
-                // Reload is requested only when the file name differs; a change in directory alone
-                // does not request it.
-                soundfile.reload = soundfile.name != FileName ? true : false;
+                // Reload is requested when the file name differs, or when the FullPath setter
+                // already requested it.
+                soundfile.reload = soundfile.reload || soundfile.name != FileName;
                 soundfile.path = Address;
                 soundfile.name = FileName;
                 MainWindow.EVNEBEX.UpdateSoundFile_CA3D(Index, soundfile);
