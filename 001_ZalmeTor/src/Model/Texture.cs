@@ -117,7 +117,7 @@ namespace ZalmeTor.Model
                 MainWindow.EVNEBEX.ChangeTexture(-1, Address, texture);
         }
         /// <summary>
-        /// Gradient constructor; the engine struct keeps gradient false while Type becomes 1.
+        /// Gradient constructor; the engine struct is flagged as gradient and Type becomes 1.
         /// </summary>
         public Texture(int i, uint c1, uint c2, int s, int e, bool aload,string n)
         {
@@ -128,7 +128,7 @@ namespace ZalmeTor.Model
             texture.color2 = c2;
             texture.autoload = aload;
             texture.name = n;
-            texture.gradient = false;
+            texture.gradient = true;
             Type = 1;//Gradient Type
             Index = i;
             Address = "";
@@ -213,8 +213,8 @@ namespace ZalmeTor.Model
                 Image = tt.Image;
                 Address = tt.Address;
                 FileName = tt.FileName;
-                // A missing address marks the texture disabled.
-                if (tt.Disable || string.IsNullOrEmpty(Address))
+                // A missing address marks a file texture disabled.
+                if (tt.Disable || (Type == 0 && string.IsNullOrEmpty(Address)))
                     Disable = true;
             }
             if (Type == 0)
