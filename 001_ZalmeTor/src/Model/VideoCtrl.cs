@@ -85,8 +85,8 @@ namespace ZalmeTor.Model
         public void RefrenceDeleting(UsageReference usage)
         {
             MainWindow.EVNEBEX.GetVideoCtrl_CA3D(Index, SceneIndex, videoctrl);
-            // Zeroes the field named by the deleted reference; the name must match a struct field.
-            videoctrl.GetType().GetField(usage.Property.Name).SetValue(videoctrl, 0);
+            // Sets the field named by the deleted reference to -1 (none); the name must match a struct field.
+            videoctrl.GetType().GetField(usage.Property.Name).SetValue(videoctrl, -1);
             MainWindow.EVNEBEX.UpdateVideoCtrl_CA3D(Index, SceneIndex, videoctrl);
             AddToSaveList();
         }
