@@ -840,7 +840,7 @@ namespace ZalmeTor.RenleNex
                                                 {
                                                     if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
-                                                        GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
+                                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                                         if (sb_get == null)
                                                             sb_get = FunctionGetPars(func5);
                                                         else
@@ -851,14 +851,16 @@ namespace ZalmeTor.RenleNex
                                                         Errors.AppendLine(string.Format("Error in line {0} : function {1} without return a value", func.LineNumber, func5.Func.Name));
                                                     }
                                                 }
+                                                else
+                                                    GET += ParserUtils.ConvertValue(exp.Right);
                                             }
                                         }
 
-                                        sb_gets.Append(GET);
+                                        sb_gets.Append(GET + "\n");
                                         if (!string.IsNullOrEmpty(GET_2))
-                                            sb_gets.Append("\n" + GET_2);
+                                            sb_gets.Append(GET_2);
                                         if (sb_get != null)
-                                            GCode.Append("\n" + sb_get);
+                                            sb_gets.Append(sb_get);
                                     }
                                 }
                                 else
@@ -1031,7 +1033,7 @@ namespace ZalmeTor.RenleNex
                                                 {
                                                     if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
-                                                        GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
+                                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                                         if (sb_get == null)
                                                             sb_get = FunctionGetPars(func5);
                                                         else
@@ -1049,11 +1051,11 @@ namespace ZalmeTor.RenleNex
                                             }
                                         }
 
-                                        GCode.Append(GET);
+                                        GCode.Append(GET + "\n");
                                         if (!string.IsNullOrEmpty(GET_2))
-                                            GCode.Append("\n" + GET_2);
+                                            GCode.Append(GET_2);
                                         if (sb_get != null)
-                                            GCode.Append("\n" + sb_get);
+                                            GCode.Append(sb_get);
                                     }
                                 }
                                 else
@@ -1413,7 +1415,7 @@ namespace ZalmeTor.RenleNex
                                 {
                                     if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
-                                        GET += string.Format("│{0}│0│{1}", 1, GCCounter++);
+                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
                                         if (sb_gets == null)
                                             sb_gets = FunctionGetPars(func);
                                         else
@@ -1557,12 +1559,12 @@ namespace ZalmeTor.RenleNex
             }
             else
             {
-                // For loops the choice between res_gPos and GCCounter - 1 is the reverse of the
+                // For loops the choice between res_gPos and GCCounter - 1 is the same as in the
                 // plain-condition case above.
                 if (isUseGetAssetFunction)
-                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, res_gPos, 11));
-                else
                     loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, GCCounter - 1, 11));
+                else
+                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, res_gPos, 11));
                 CCode.Add(loop.FirstLine);
             }
         }
@@ -1744,6 +1746,7 @@ namespace ZalmeTor.RenleNex
                 Conditions.Clear();
                 Expressions.Clear();
                 VariableGetIndex.Clear();
+                LastCommand.Clear();
                 ExpressionParser.Parser.Reset();
 
                 Errors = new StringBuilder("");
@@ -1948,7 +1951,7 @@ namespace ZalmeTor.RenleNex
                             }
                             ConditionLoopLine = lineno;
                             FindFirstAculad = false;
-                            var ex = exp.Split(' ');
+                            var ex = exp.Split(new char[] { ' ' }, 2);
                             Condition condi = new Condition(ConditionType.Else, null, 0);
                             Conditions.Add(condi);
                             condi.LineNumber = lineno;
@@ -1972,6 +1975,7 @@ namespace ZalmeTor.RenleNex
                             if (forpars == null)
                             {
                                 Errors.AppendLine(string.Format("Error in line {0} : (for) statment syntax error", lineno));
+                                continue;
                             }
                             if (string.IsNullOrEmpty(forpars.CounterExp))
                             {
@@ -2026,6 +2030,7 @@ namespace ZalmeTor.RenleNex
                             if (whilepars == null)
                             {
                                 Errors.AppendLine(string.Format("Error in line {0} : (while) statment syntax error", lineno));
+                                continue;
                             }
                             if (string.IsNullOrEmpty(whilepars.ConditionExp))
                             {
