@@ -25,6 +25,10 @@ namespace ZalmeTor.Tests
             Assert.Equal(SyntaxKind.AddExpression, steps[0].Type);
             Assert.Equal(new[] { steps[0].ResultName, "time" }, new[] { steps[1].Left, steps[1].Right });
             Assert.Equal(SyntaxKind.MultiplyExpression, steps[1].Type);
+            // A bracketed name or number is an operand of its own.
+            ExpressionParser.Parse("(speed) + (2)");
+            var step = Assert.Single(ExpressionParser.Expss);
+            Assert.Equal(new[] { "speed", "2" }, new[] { step.Left, step.Right });
         }
 
         [Fact]

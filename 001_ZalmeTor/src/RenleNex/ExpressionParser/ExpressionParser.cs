@@ -132,7 +132,7 @@ namespace ZalmeTor.RenleNex.ExpressionParser
                     exp.LeftExp = CheckTree(le2);
                     exp.Left = exp.LeftExp.ResultName;
                 }
-                else if (lp.Expression is InvocationExpressionSyntax)
+                else
                     exp.Left = lp.Expression.ToString();
             }
             else
@@ -155,7 +155,7 @@ namespace ZalmeTor.RenleNex.ExpressionParser
                     exp.RightExp = CheckTree(be);
                     exp.Right = exp.RightExp.ResultName;
                 }
-                else if(rp.Expression is InvocationExpressionSyntax)
+                else
                     exp.Right = rp.Expression.ToString();
             }
             else
