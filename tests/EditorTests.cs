@@ -32,6 +32,13 @@ namespace ZalmeTor.Tests
         }
 
         [Fact]
+        public void AnInlineLoopBodyKeepsTheBracketsOfItsCall()
+        {
+            var loop = ParserUtils.GetWhile("while (running) player.Move(1)");
+            Assert.Equal(new[] { "running", "player.Move(1)" }, new[] { loop.ConditionExp, loop.Expertion });
+        }
+
+        [Fact]
         public void UnaryMinusBecomesAStepAndANegativeNumberStaysAValue()
         {
             ExpressionParser.Parse("-speed");

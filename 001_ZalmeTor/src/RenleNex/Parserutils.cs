@@ -11,7 +11,7 @@ namespace ZalmeTor.RenleNex
     {
         /// <summary>
         /// Collects the text inside the first outermost pair of parentheses, then everything after
-        /// it, with each later top-level parenthesised group closing a new entry. For "while(a){b}"
+        /// it as one further entry. For "while(a){b}"
         /// this yields "a" and "{b}". The buffer holds at most 500 characters between flushes.
         /// </summary>
         public static List<String> IfCollector(string condition)
@@ -44,7 +44,7 @@ namespace ZalmeTor.RenleNex
                 else if (c == ')')
                 {
                     deep--;
-                    if (inP && deep == 0)
+                    if (inP && deep == 0 && !cp)
                     {
                         // After the first group closes, every remaining character is collected, so
                         // braces and trailing text end up in the next entry.
@@ -237,9 +237,9 @@ namespace ZalmeTor.RenleNex
 
                 List<string> Params = new List<string>();
                 Params.Add(instancename);
-                // Arguments are taken from the whole expression, so parentheses in the instance
-                // part, such as a cast, are counted as the outermost call.
-                Params.AddRange(SplitFunctionParams(exp));
+                // Arguments are taken from the call part only, so parentheses in the instance
+                // part, such as a cast, are not counted as the outermost call.
+                Params.AddRange(SplitFunctionParams(funcs[1]));
                 
                 Asset ass = Assets != null ? Assets.FirstOrDefault(p => p.Name == instancename) : null;
                 if (ass != null)
