@@ -101,6 +101,7 @@ namespace ZalmeTor.Source
 
                 if (!CheckFileVersion())
                     return false;
+                MultipleFile = (OpenInfo["MultipleFile"] as bool?) == true;
                 resource = OpenInfo["Resources"] as Resources;
 
                 return true;
@@ -169,6 +170,8 @@ namespace ZalmeTor.Source
                 bool isff = false;
                 Saving = true;
                 Game settings = resource.GetGameSettings();
+                try
+                {
                 if (NeedSaveAs || SaveAs)
                 {
                     SaveFileDialog dlg = new SaveFileDialog
@@ -220,6 +223,12 @@ namespace ZalmeTor.Source
                 settings.CameraSpeed = MainWindow.EVNEBEX.GetCameraSpeed_CA3D();
 
                 resource.UpdateEngineData(SaveDirectory + "\\", SaveAs, false);
+                }
+                catch
+                {
+                    Saving = false;
+                    throw;
+                }
 
                 // The levels that are not loaded were copied from the folder the project was opened
                 // from; only now does the open folder move to the new one.
@@ -726,12 +735,18 @@ namespace ZalmeTor.Source
                     MainWindow.EVNEBEX.Save_CA3D(item.Index, item.SceneIndex, (int) item.AssetType, folder);
 
                 string fn1 = Path.GetFileNameWithoutExtension(file);
-                string file1 = folder + item.Name + ".cast";
+                string file1 = (item.AssetType == ResourceType.Action || item.AssetType == ResourceType.Shader)
+                    ? file
+                    : folder + item.Name + ".cast";
 
                 if (File.Exists(file1))
                 {
-                    if (item.Name != fn1)
+                    if (item.Name != fn1 && !string.Equals(file1, file, StringComparison.OrdinalIgnoreCase))
+                    {
+                        if (File.Exists(file))
+                            File.Delete(file);
                         File.Move(file1, file);
+                    }
 
                     NotifyCenter.ShowMainNotification("Notify_ExportSuccess", DisplayTime.Long);
                 }
