@@ -339,13 +339,12 @@ namespace ZalmeTor.Source
                             string GName = AName + ".gdf";
                             string TName = AName + ".tdt";
                             // SaveAddress is joined without a separator, so it must already end
-                            // with one. File.Copy without overwrite throws if the target file
-                            // already exists.
+                            // with one. An existing target file is overwritten.
                             if (File.Exists(Settings.AppOpenFileDirectory + "\\" + GName))
-                                File.Copy(Settings.AppOpenFileDirectory + "\\" + GName, SaveAddress + GName);
+                                File.Copy(Settings.AppOpenFileDirectory + "\\" + GName, SaveAddress + GName, true);
 
                             if (File.Exists(Settings.AppOpenFileDirectory + "\\" + TName))
-                                File.Copy(Settings.AppOpenFileDirectory + "\\" + TName, SaveAddress + TName);
+                                File.Copy(Settings.AppOpenFileDirectory + "\\" + TName, SaveAddress + TName, true);
                         }
                     }
                     i++;
