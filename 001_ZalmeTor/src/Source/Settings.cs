@@ -295,6 +295,19 @@ namespace ZalmeTor.Source
             return RecentFile.Reverse().ToList();
         }
 
+        private sealed class SettingsBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            private static readonly Type[] Allowed = { typeof(Hashtable), typeof(Queue<string>), typeof(string[]), typeof(object[]), typeof(string), typeof(int), typeof(bool), typeof(long), typeof(DateTime) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = Type.GetType(typeName + ", " + assemblyName, false);
+                if (t != null && (Allowed.Contains(t) || t.Assembly == typeof(Settings).Assembly))
+                    return t;
+                throw new System.Runtime.Serialization.SerializationException("Unexpected type in settings file: " + typeName);
+            }
+        }
+
         public static void Load()
         {
             bool ConvertState = false;
@@ -311,6 +324,7 @@ namespace ZalmeTor.Source
             {
                 Hashtable hash;
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                bf.Binder = new SettingsBinder();
                 string filename;
                 if (!ConvertState) filename = App.CurrentDirectory + SettingsFileNameNew; else filename = App.CurrentDirectory + SettingsFileNameOld;
                 using (fs = new FileStream(filename, FileMode.Open))
