@@ -29,7 +29,7 @@ namespace ZalmeTor.UserControls
                 DependencyPropertyChangedEventArgs args)
         {
             HyperLinkCtrl link = d as HyperLinkCtrl;
-            link.link = args.NewValue.ToString();
+            link.link = args.NewValue as string ?? "";
             if (string.IsNullOrEmpty(link.text))
             {
                 link.text = link.link;
@@ -63,13 +63,13 @@ namespace ZalmeTor.UserControls
         }
 
         /// <summary>
-        /// The Link value is handed to the shell to open, and any failure to start it is ignored.
+        /// The link value, or the Text when no Link is set, is handed to the shell to open, and any failure to start it is ignored.
         /// </summary>
         private void TbkLink_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             try
             {
-                Process.Start(new ProcessStartInfo(Link));
+                Process.Start(new ProcessStartInfo(link));
             }
             catch { }
         }
