@@ -93,9 +93,9 @@ namespace ZalmeTor.UserControls
                             if (mp.X >= 0 && mp.X <= this.ActualWidth)
                             {
                                 // Time is taken from the slider's centre: with width 400, duration
-                                // 1000, slider width 10 and mouse at 100, time is 105/400*1000 =
-                                // 262.5.
-                                time = (float)((mp.X + half) / this.ActualWidth * duration);
+                                // 1000, slider width 10 and mouse at 100, time is 100/400*1000 =
+                                // 250.
+                                time = (float)(mp.X / this.ActualWidth * duration);
                                 borSlider.Margin = new Thickness(mp.X - half, 0, 0, 0);
                                 UpdateTime();
                                 TimeLineChanged?.Invoke();
