@@ -164,18 +164,26 @@ namespace ZalmeTor.UserControls
             mousetimer.Interval = System.TimeSpan.FromMilliseconds(1);
             mousetimer.Tick += Mousetimer_Tick;
             mousetimer.Stop();
+            Unloaded += UserControl_Unloaded;
         }
         /// <summary>
-        /// Subscribes to the main window on every load, so a control loaded again gets a further
-        /// handler.
+        /// Subscribes to the main window on every load, holding a single handler that is removed
+        /// again on unload.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             IsEditing = false;
             if (App.MainWin != null)
             {
+                App.MainWin.MouseMove -= Window_MouseMove;
                 App.MainWin.MouseMove += Window_MouseMove;
             }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (App.MainWin != null)
+                App.MainWin.MouseMove -= Window_MouseMove;
         }
 
         private void Mousetimer_Tick(object sender, System.EventArgs e)
