@@ -26,6 +26,7 @@ namespace ZalmeTor.Windows
     {
         Game game;
         bool accept = false;
+        bool exeBuildFailed = false;
         public BuildFrm()
         {
             InitializeComponent();
@@ -376,6 +377,8 @@ namespace ZalmeTor.Windows
             if (game.BuildForWindows)
             {
                 BuildEXE();
+                if (exeBuildFailed)
+                    return;
                 prgTotalBuild.Value++;
                 Utils.UpdateUI();
             }
@@ -580,6 +583,7 @@ namespace ZalmeTor.Windows
         void BuildEXE()
         {
             bool iconcreated = false;
+            exeBuildFailed = false;
             prgItemBuild.Value = 0;
             // There are six steps: runtime files, icon, Data folder, resources, and the shortcut
             // counted as two.
@@ -663,7 +667,7 @@ namespace ZalmeTor.Windows
                 LogSuccess();
             }
             catch (Exception exc)
-            { ErrorHandler.Handle(exc, true); }
+            { exeBuildFailed = true; ErrorHandler.Handle(exc, true); }
         }
 
         private void BtnAndDeleteKey_Click(object sender, RoutedEventArgs e)
@@ -921,7 +925,7 @@ namespace ZalmeTor.Windows
                         return;
                     }
                     string javaexe = javapath + "\\bin\\java.exe";
-                    if (string.IsNullOrEmpty(javaexe))
+                    if (!File.Exists(javaexe))
                     {
                         NotifyCenter.Show("Msg_InstallJDK", "MessageBox_Error", MessageButton.OK, MessageIcon.Error);
                         return;
@@ -930,7 +934,7 @@ namespace ZalmeTor.Windows
                     start.CreateNoWindow = true;
                     start.UseShellExecute = false;
                     start.WindowStyle = ProcessWindowStyle.Hidden;
-                    start.FileName = "java";
+                    start.FileName = javaexe;
                     start.WorkingDirectory = App.CurrentDirectory + "Android";
                     // With the working directory set to Android, apktool decodes GalraNo.apk into
                     // a folder named after the file, which is desiredpath. Every later path under
@@ -1064,7 +1068,7 @@ namespace ZalmeTor.Windows
                     start.CreateNoWindow = true;
                     start.UseShellExecute = false;
                     start.WindowStyle = ProcessWindowStyle.Hidden;
-                    start.FileName = "java";
+                    start.FileName = javaexe;
                     // apktool writes the rebuilt package to desiredpath\dist\GalraNo.apk, which
                     // is input_apk_file.
                     start.Arguments = "-jar \"" + apktool + "\" b \"" + desiredpath + "\"";
