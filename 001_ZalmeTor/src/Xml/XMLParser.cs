@@ -28,7 +28,7 @@ namespace ZalmeTor.Xml {
         static ScreenGame CurrentScreen;
         /// <summary>
         /// ViewBox that new controls attach to while its children are walked; null means the screen
-        /// itself. AddViewBox sets it and CheckChilds clears it.
+        /// itself. AddViewBox sets it and CheckChilds restores the enclosing one afterwards.
         /// </summary>
         static ViewBoxGame Parent = null;
         /// <summary>
@@ -135,6 +135,7 @@ namespace ZalmeTor.Xml {
             NoName.Clear();
             FindList.Clear();
             NewChilds.Clear();
+            Parent = null;
             StringReader sr = new StringReader(xml);
             XmlDocument doc = new XmlDocument();
             // With no resolver, a DTD or external entity reference in the markup is not fetched
@@ -166,7 +167,9 @@ namespace ZalmeTor.Xml {
         /// </summary>
         static void CheckChilds(XmlNodeList nodes) {
             foreach ( XmlNode node in nodes ) {
-                // Every node reached here, not only elements, must be named exactly like a class
+                if ( node.NodeType != XmlNodeType.Element )
+                    continue;
+                // Every element reached here must be named exactly like a class
                 // in ZalmeTor.Xml that has a parameterless constructor. Type.GetType is
                 // case-sensitive and returns null for any other name, and CreateInstance throws on
                 // null.
@@ -200,6 +203,7 @@ namespace ZalmeTor.Xml {
                     }
                     // Element classes must derive from Control, because dispatch goes by BaseType.
                     Control c = item as Control;
+                    ViewBoxGame outer = Parent;
                     GenerateControl(c);
                     // Only Screen and ViewBox elements have their children walked; child elements
                     // of any other element are ignored. The recursion has to come after
@@ -208,10 +212,10 @@ namespace ZalmeTor.Xml {
                     if ( c.BaseType == Source.ControlType.None || c.BaseType == Source.ControlType.ViewBox ) {
                         if ( node.ChildNodes.Count > 0 )
                             CheckChilds(node.ChildNodes);
-                        // Parent is cleared after each Screen or ViewBox subtree, not restored.
-                        // Elements that follow attach to the screen itself, including siblings
-                        // that come after a ViewBox nested inside another ViewBox.
-                        Parent = null;
+                        // Parent is restored after each Screen or ViewBox subtree, so elements
+                        // that follow attach to the enclosing ViewBox, or to the screen itself
+                        // at top level.
+                        Parent = outer;
                     }
                 }
             }
@@ -1148,8 +1152,8 @@ namespace ZalmeTor.Xml {
                         c.textal = (int)temp;
                     }
                 if ( btn.TextAlignment != null )
-                    if ( Enum.IsDefined(typeof(Source.CtrlAlignment), btn.TextAlignment) ) {
-                        Source.CtrlAlignment temp = Source.CtrlAlignment.None;
+                    if ( Enum.IsDefined(typeof(Source.TextAlignment), btn.TextAlignment) ) {
+                        Source.TextAlignment temp = Source.TextAlignment.None;
                         Enum.TryParse(btn.TextAlignment, out temp);
                         c.texsal = (int)temp;
                     }
@@ -1264,8 +1268,8 @@ namespace ZalmeTor.Xml {
                         c.textal = (int)temp;
                     }
                 if ( btn.TextAlignment != null )
-                    if ( Enum.IsDefined(typeof(Source.CtrlAlignment), btn.TextAlignment) ) {
-                        Source.CtrlAlignment temp = Source.CtrlAlignment.None;
+                    if ( Enum.IsDefined(typeof(Source.TextAlignment), btn.TextAlignment) ) {
+                        Source.TextAlignment temp = Source.TextAlignment.None;
                         Enum.TryParse(btn.TextAlignment, out temp);
                         c.texsal = (int)temp;
                     }
@@ -1379,8 +1383,8 @@ namespace ZalmeTor.Xml {
                         c.textal = (int)temp;
                     }
                 if ( btn.TextAlignment != null )
-                    if ( Enum.IsDefined(typeof(Source.CtrlAlignment), btn.TextAlignment) ) {
-                        Source.CtrlAlignment temp = Source.CtrlAlignment.None;
+                    if ( Enum.IsDefined(typeof(Source.TextAlignment), btn.TextAlignment) ) {
+                        Source.TextAlignment temp = Source.TextAlignment.None;
                         Enum.TryParse(btn.TextAlignment, out temp);
                         c.texsal = (int)temp;
                     }
