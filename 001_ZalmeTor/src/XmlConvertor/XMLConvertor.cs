@@ -196,12 +196,11 @@ public static class XMLConvertor {
 
         /// <summary>
         /// Turns a field value into attribute text. Floats are checked before the map type and
-        /// always come out with one decimal, so 2.25 gives "2.3". The "N1" format also adds group
-        /// separators, so 1234.5 gives "1,234.5".
+        /// are written in the invariant culture, without group separators.
         /// </summary>
         private static string ConvertType(object item, Xml.Map map) {
             
-            if(item.GetType()== typeof(float)) return ((float)item).ToString("N1");
+            if(item.GetType()== typeof(float)) return ((float)item).ToString(System.Globalization.CultureInfo.InvariantCulture);
             switch (map.Type) {
                 case ResourceType.Color:
                 // A colour is stored as an int and written as a hex string after "#".
@@ -250,7 +249,7 @@ public static class XMLConvertor {
                 case ResourceType.Control:
                 // A control reference is unboxed as a CA3D_CTRLINDEX. Its index and type are used
                 // in the lookup, together with the current screen index.
-                return (int)item > 0 ? App.MainWin.resources.GetControlObject( ((CA3D_CTRLINDEX)item).index, ScreenIndex, (ControlType)((CA3D_CTRLINDEX)item).type)?.Name : null;
+                return ((CA3D_CTRLINDEX)item).index > 0 ? App.MainWin.resources.GetControlObject( ((CA3D_CTRLINDEX)item).index, ScreenIndex, (ControlType)((CA3D_CTRLINDEX)item).type)?.Name : null;
                 case ResourceType.Button:
                 return (int)item > 0 ? App.MainWin.resources.GetButton((int)item, ScreenIndex)?.Name: null;
                 case ResourceType.Image:
@@ -307,7 +306,7 @@ public static class XMLConvertor {
                 // Values are compared by their text form, so two values that print the same count
                 // as unchanged. A field holding null would throw here.
                 if (info.GetValue(DefaultScreen).ToString() != value.ToString()) {
-                    Tags += $" {item.Value.Name}=\"{ConvertType(value, item.Value)}\"";
+                    Tags += $" {item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, item.Value))}\"";
                 }
             }
 
@@ -323,7 +322,7 @@ public static class XMLConvertor {
         /// </summary>
         private static string GetBaseProperties(string Name, CA3D_CONTROL source, CA3D_CONTROL destination) {
 
-            string Tags = $" Name=\"{Name}\"";
+            string Tags = $" Name=\"{System.Security.SecurityElement.Escape(Name)}\"";
 
               foreach (var item in Xml.XMLMap.BaseMap) {
 
@@ -333,7 +332,7 @@ public static class XMLConvertor {
                 // Here "source" is the default sample and "destination" is the real control.
                 // Swapping the two arguments would write the default's values instead.
                 if (info.GetValue(source).ToString() != value.ToString()) {
-                    Tags +=  $" {item.Value.Name}=\"{ConvertType(value, item.Value)}\"";
+                    Tags +=  $" {item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, item.Value))}\"";
                 }
             }
             return Tags;
@@ -357,7 +356,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultKeyboard).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -377,7 +376,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultMouse).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -397,7 +396,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultTimer).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -423,7 +422,7 @@ public static class XMLConvertor {
 
                     if (info.GetValue(DefaultAnimate).ToString() != value.ToString())
                     {
-                        Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                        Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                     }
                 }
                 Code.AppendLine($"<Animate{Tags} />");
@@ -444,7 +443,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultText).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -463,7 +462,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultTextBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -481,7 +480,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultListBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -499,7 +498,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultComboBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<ComboBox{Tags} />");
@@ -517,7 +516,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultVideoCtrl).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<Video{Tags} />");
@@ -535,7 +534,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultImage).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -554,7 +553,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultButton).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -575,7 +574,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultCheckBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
              Code.AppendLine($"<CheckBox{Tags} />");
@@ -593,7 +592,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultOnOff).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<OnOff{Tags} />");
@@ -611,7 +610,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultLink).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<Link{Tags} />");
@@ -630,7 +629,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultProgressbar).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -648,7 +647,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultSlider).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<Slider{Tags} />");
@@ -665,7 +664,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultJoystick).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
             Code.AppendLine($"<Joystick{Tags} />");
@@ -684,7 +683,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultSound).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
@@ -707,7 +706,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultViewBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
+                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
                 }
             }
 
