@@ -586,8 +586,8 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// Any exception from the native save, including corrupted-state exceptions, is swallowed,
-        /// so the caller gets no sign that the save failed.
+        /// Any exception from the native save, including corrupted-state exceptions, is rethrown,
+        /// so the caller sees that the save failed.
         /// </summary>
         [HandleProcessCorruptedStateExceptions]
         public unsafe void Save_CA3D(int idx, int sidx, int type, string filepath)
@@ -599,7 +599,7 @@ namespace CA3DCLR
             }
             catch
             {
-
+                throw;
             }
 
         }
