@@ -143,6 +143,7 @@ namespace FlowChart.Controls
                 Data = Data,
                 Title = Title,
                 Image = Image,
+                imgsource = imgsource,
                 Input = { Code = Input.Code }
             };
         }
