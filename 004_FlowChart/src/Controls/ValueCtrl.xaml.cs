@@ -238,6 +238,7 @@ namespace FlowChart.Controls
 				Data = this.Data,
 				Title = this.Title,
 				Height = this.Height,
+				Param = this.Param,
 				Object = this.Object,
 				Return = this.Return,
 				ObjectCode = this.ObjectCode,
@@ -248,6 +249,7 @@ namespace FlowChart.Controls
 			// Carries over the object connector's own visibility, which HideObjectConnector sets
 			// apart from tbkObject.
 			copy.Connectors[0].Visibility = Connectors[0].Visibility;
+			copy.ShowParameterPart(GetParameterVisiblity());
 			return copy;
 		}
 
