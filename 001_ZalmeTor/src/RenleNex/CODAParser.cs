@@ -261,7 +261,7 @@ namespace ZalmeTor.RenleNex
                             {
                                 // The variable's value points at a new get-table row, whose
                                 // function call is written to GCode just below.
-                                sb.Append(string.Format("│{0}│0│{1}│", 1, GCCounter++));
+                                sb.Append(string.Format("│{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
                                 GCode.Append(string.Format("{0}│{1}│{2}│{3}│", func.Code, (int)cla.AssetType, cla.SceneIndex, cla.Index));
                                 AddReference(cla);
 
@@ -293,11 +293,11 @@ namespace ZalmeTor.RenleNex
                 else
                 {
                     //value is constant
-                    sb.Append(string.Format("│{0}│0│{1}│", 11, v.Value));
+                    sb.Append(string.Format("│{0}│0│{1}│", (int)ResourceType.Value, v.Value));
                 }
             }
             else
-                sb.Append(string.Format("│{0}│0│{1}│", 11, 0));
+                sb.Append(string.Format("│{0}│0│{1}│", (int)ResourceType.Value, 0));
             sb.Append("\n");
         }
 
@@ -321,8 +321,8 @@ namespace ZalmeTor.RenleNex
                         v.Index = DefVarCounter++;
                         // The declaration goes to DCode, which GenerateCode writes ahead of all
                         // commands. The initial value is produced by the expression code below.
-                        DCode.Append(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, 11));
-                        VarGc.Append(string.Format("{0}│{1}│0│{2}│", SetLocalVariableFunc.Code, 3, v.Index));
+                        DCode.Append(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, (int)ResourceType.Value));
+                        VarGc.Append(string.Format("{0}│{1}│0│{2}│", SetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, v.Index));
                         CCode.Add(VarGc);
                     }
                     else
@@ -338,7 +338,7 @@ namespace ZalmeTor.RenleNex
                     // declared. An earlier use is reported as an error and nothing is emitted.
                     if (v.LineNumber <= exp.LineNumber)
                     {
-                        VarGc.Append(string.Format("{0}│{1}│0│{2}│", SetLocalVariableFunc.Code, 3, v.Index));
+                        VarGc.Append(string.Format("{0}│{1}│0│{2}│", SetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, v.Index));
                         CCode.Add(VarGc);
                     }
                     else
@@ -379,7 +379,7 @@ namespace ZalmeTor.RenleNex
                 var v = Variables.FirstOrDefault(p => p.Name == exp.Name);
                 if (v != null)
                 {
-                    CCode.Add(new StringBuilder(string.Format("{0}│{1}│0│{2}│\n", IncLocalVariableFunc.Code, 3, v.Index)));
+                    CCode.Add(new StringBuilder(string.Format("{0}│{1}│0│{2}│\n", IncLocalVariableFunc.Code, (int)ResourceType.LocalVariable, v.Index)));
                 }
                 else
                 {
@@ -401,7 +401,7 @@ namespace ZalmeTor.RenleNex
                 var v = Variables.FirstOrDefault(p => p.Name == exp.Name);
                 if (v != null)
                 {
-                    CCode.Add(new StringBuilder(string.Format("{0}│{1}│0│{2}│\n", DecLocalVariableFunc.Code, 3, v.Index)));
+                    CCode.Add(new StringBuilder(string.Format("{0}│{1}│0│{2}│\n", DecLocalVariableFunc.Code, (int)ResourceType.LocalVariable, v.Index)));
                 }
                 else
                 {
@@ -464,7 +464,7 @@ namespace ZalmeTor.RenleNex
                     // get-table row, which is written just below. Several sub-expressions are
                     // linked only after the loop, to the last result.
                     if (ExpressionParser.Parser.Expss.Count == 1 && exp.EType == ExperssionType.SetValue)
-                        VarGc.Append(string.Format("{0}│0│{1}│\n", 1, GCCounter));
+                        VarGc.Append(string.Format("{0}│0│{1}│\n", (int)ResourceType.Command, GCCounter));
                     foreach (var ep in ExpressionParser.Parser.Expss)
                     {
                         GET = "";
@@ -500,15 +500,15 @@ namespace ZalmeTor.RenleNex
                                 // Pre-increment is used, so the operand reference names the row
                                 // after the current one. The GET_2 read appended after this row
                                 // fills it.
-                                GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
-                                GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VLeft.Index);
+                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
+                                GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VLeft.Index);
                             }
                             else
                             {
                                 Asset asset = Assets.FirstOrDefault(p => p.Name == ep.Left);
                                 if (asset != null)
                                 {
-                                    GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
+                                    GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
                                     GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
                                     AddReference(asset);
                                 }
@@ -523,7 +523,7 @@ namespace ZalmeTor.RenleNex
                                         if (VariableGetIndex.ContainsKey(ep.Left))
                                         {
                                             int ix = VariableGetIndex[ep.Left];
-                                            GET += string.Format("{0}│0│{1}│", 1, ix);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, ix);
                                         }
                                         else
                                             GET += ParserUtils.ConvertValue(ep.Left);
@@ -539,7 +539,7 @@ namespace ZalmeTor.RenleNex
                                                 // Post-increment is used here, unlike the variable
                                                 // and asset cases, so a get-function result
                                                 // references the current row.
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 sb_gets = FunctionGetPars(func);
                                             }
                                             else
@@ -561,15 +561,15 @@ namespace ZalmeTor.RenleNex
                         {
                             if (VRight != null)
                             {
-                                GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
-                                GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VRight.Index);
+                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
+                                GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VRight.Index);
                             }
                             else
                             {
                                 Asset asset = Assets.FirstOrDefault(p => p.Name == ep.Right);
                                 if (asset != null)
                                 {
-                                    GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
+                                    GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
                                     GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
                                     AddReference(asset);
                                 }
@@ -581,7 +581,7 @@ namespace ZalmeTor.RenleNex
                                         if (VariableGetIndex.ContainsKey(ep.Right))
                                         {
                                             int ix = VariableGetIndex[ep.Right];
-                                            GET += string.Format("{0}│0│{1}│", 1, ix);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, ix);
                                         }
                                         else
                                             GET += ParserUtils.ConvertValue(ep.Right);
@@ -594,7 +594,7 @@ namespace ZalmeTor.RenleNex
                                         {
                                             if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                             {
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 if (sb_gets == null)
                                                     sb_gets = FunctionGetPars(func);
                                                 else
@@ -635,7 +635,7 @@ namespace ZalmeTor.RenleNex
                     // Links the target to the last sub-expression's result row. The single
                     // SetValue case was already linked before the loop.
                     if (ExpressionParser.Parser.Expss.Count > 1 || exp.EType != ExperssionType.SetValue)
-                        VarGc.Append(string.Format("{0}│0│{1}│\n", 1, res_gPos));
+                        VarGc.Append(string.Format("{0}│0│{1}│\n", (int)ResourceType.Command, res_gPos));
                 }
                 else
                 {
@@ -643,15 +643,15 @@ namespace ZalmeTor.RenleNex
                     Variable vari = Variables.Where(p => p.Name == exp.Expressions).FirstOrDefault();
                     if (vari != null)
                     {
-                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
-                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, vari.Index);
+                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
+                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, vari.Index);
                     }
                     else
                     {
                         Asset asset = Assets.FirstOrDefault(p => p.Name == exp.Expressions);
                         if (asset != null)
                         {
-                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                             GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
                             AddReference(asset);
                         }
@@ -668,7 +668,7 @@ namespace ZalmeTor.RenleNex
                                 {
                                     if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
-                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                         sb_gets = FunctionGetPars(func);
                                     }
                                     else
@@ -732,15 +732,15 @@ namespace ZalmeTor.RenleNex
                         {
                             // A local-variable argument gets a get-table row, and its read is
                             // queued in sb_gets after the call line.
-                            sb.Append(string.Format("│{0}│0│{1}", (int)1, GCCounter++));
-                            sb_gets.Append(string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, vari.Index));
+                            sb.Append(string.Format("│{0}│0│{1}", (int)ResourceType.Command, GCCounter++));
+                            sb_gets.Append(string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, vari.Index));
                         }
                         else
                         {
                             Asset asset2 = Assets.FirstOrDefault(p => p.Name == param);
                             if (asset2 != null)
                             {
-                                sb.Append(string.Format("│{0}│0│{1}", (int)1, GCCounter++));
+                                sb.Append(string.Format("│{0}│0│{1}", (int)ResourceType.Command, GCCounter++));
                                 sb_gets.Append(string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset2.AssetType, asset2.Index));
                                 AddReference(asset2);
                             }
@@ -756,7 +756,7 @@ namespace ZalmeTor.RenleNex
                                         string GET = "";
                                         string GET_2 = "";
                                         StringBuilder sb_get = null;
-                                        sb.Append(string.Format("│{0}│0│{1}", (int)1, GCCounter++));
+                                        sb.Append(string.Format("│{0}│0│{1}", (int)ResourceType.Command, GCCounter++));
 
                                         switch (exp.Type)
                                         {
@@ -780,15 +780,15 @@ namespace ZalmeTor.RenleNex
                                         //leftside
                                         if (VLeft != null)
                                         {
-                                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
-                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VLeft.Index);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
+                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VLeft.Index);
                                         }
                                         else
                                         {
                                             Asset asset3 = Assets.FirstOrDefault(p => p.Name == exp.Left);
                                             if (asset3 != null)
                                             {
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset3.AssetType, asset3.Index);
                                                 AddReference(asset3);
                                             }
@@ -805,7 +805,7 @@ namespace ZalmeTor.RenleNex
                                                     {
                                                         if (func3.Func.MType == MethodeType.GET || func3.Func.MType == MethodeType.GetSet)
                                                         {
-                                                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                             sb_get = FunctionGetPars(func3);
                                                         }
                                                         else
@@ -820,15 +820,15 @@ namespace ZalmeTor.RenleNex
                                         //rightside
                                         if (VRight != null)
                                         {
-                                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
-                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VRight.Index);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
+                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VRight.Index);
                                         }
                                         else
                                         {
                                             Asset asset4 = Assets.FirstOrDefault(p => p.Name == exp.Right);
                                             if (asset4 != null)
                                             {
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset4.AssetType, asset4.Index);
                                                 AddReference(asset4);
                                             }
@@ -840,7 +840,7 @@ namespace ZalmeTor.RenleNex
                                                 {
                                                     if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
-                                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                         if (sb_get == null)
                                                             sb_get = FunctionGetPars(func5);
                                                         else
@@ -869,7 +869,7 @@ namespace ZalmeTor.RenleNex
                                     // TryParse leaves res at 0 when the text is not a number, so
                                     // unparseable arguments compile as 0.
                                     double.TryParse(param, out res);
-                                    sb.Append(string.Format("│{0}│0│{1}", (int)11, res));
+                                    sb.Append(string.Format("│{0}│0│{1}", (int)ResourceType.Value, res));
                                 }
                             }
                         }
@@ -913,7 +913,7 @@ namespace ZalmeTor.RenleNex
                         // passed as a direct type, scene and index reference.
                         if (asset.AssetType == ResourceType.Variable)
                         {
-                            sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
+                            sb.Append(string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
                             GCode.Append(string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index));
                             AddReference(asset);
                         }
@@ -928,15 +928,15 @@ namespace ZalmeTor.RenleNex
                         Variable vari = Variables.FirstOrDefault(p => p.Name == param);
                         if (vari != null)
                         {
-                            sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
-                            GCode.Append(string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, vari.Index));
+                            sb.Append(string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
+                            GCode.Append(string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, vari.Index));
                         }
                         else
                         {
                             Asset asset2 = Assets.FirstOrDefault(p => p.Name == param);
                             if (asset2 != null)
                             {
-                                sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
+                                sb.Append(string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
                                 GCode.Append(string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset2.AssetType, asset2.Index));
                                 AddReference(asset2);
                             }
@@ -953,7 +953,7 @@ namespace ZalmeTor.RenleNex
                                         string GET = "";
                                         string GET_2 = "";
                                         StringBuilder sb_get = null;
-                                        sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
+                                        sb.Append(string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
 
                                         switch (exp.Type)
                                         {
@@ -977,15 +977,15 @@ namespace ZalmeTor.RenleNex
                                         //leftside
                                         if (VLeft != null)
                                         {
-                                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
-                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VLeft.Index);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
+                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VLeft.Index);
                                         }
                                         else
                                         {
                                             Asset asset3 = Assets.FirstOrDefault(p => p.Name == exp.Left);
                                             if (asset3 != null)
                                             {
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset3.AssetType, asset3.Index);
                                                 AddReference(asset3);
                                             }
@@ -997,7 +997,7 @@ namespace ZalmeTor.RenleNex
                                                 {
                                                     if (func3.Func.MType == MethodeType.GET || func3.Func.MType == MethodeType.GetSet)
                                                     {
-                                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                         sb_get = FunctionGetPars(func3);
                                                     }
                                                     else
@@ -1013,15 +1013,15 @@ namespace ZalmeTor.RenleNex
                                         //rightside
                                         if (VRight != null)
                                         {
-                                            GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
-                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VRight.Index);
+                                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
+                                            GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VRight.Index);
                                         }
                                         else
                                         {
                                             Asset asset4 = Assets.FirstOrDefault(p => p.Name == exp.Right);
                                             if (asset4 != null)
                                             {
-                                                GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset4.AssetType, asset4.Index);
                                                 AddReference(asset4);
                                             }
@@ -1033,7 +1033,7 @@ namespace ZalmeTor.RenleNex
                                                 {
                                                     if (func5.Func.MType == MethodeType.GET || func5.Func.MType == MethodeType.GetSet)
                                                     {
-                                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                                         if (sb_get == null)
                                                             sb_get = FunctionGetPars(func5);
                                                         else
@@ -1066,7 +1066,7 @@ namespace ZalmeTor.RenleNex
                                     {
                                         if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                         {
-                                            sb.Append(string.Format("{0}│0│{1}│", (int)1, GCCounter++));
+                                            sb.Append(string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++));
                                             var sb_gets = FunctionGetPars(func);
                                             if (sb_gets != null)
                                                 GCode.Append(sb_gets);
@@ -1133,7 +1133,7 @@ namespace ZalmeTor.RenleNex
                 // Jumps back to the loop's opening command. CommandIndex was captured before the
                 // loop's validate or foreach line was added, so the jump re-runs the test on every
                 // pass.
-                CCode.Add(new StringBuilder(string.Format("{0}│{1}│{2}│{3}│\n", GotoFunc.Code, 11, 7, loop.LoopRef.CommandIndex)));
+                CCode.Add(new StringBuilder(string.Format("{0}│{1}│{2}│{3}│\n", GotoFunc.Code, (int)ResourceType.Value, 7, loop.LoopRef.CommandIndex)));
 
                 // Appending the current command count closes the loop's opening line. When the
                 // test fails, execution continues just after the backward Goto added above.
@@ -1154,8 +1154,8 @@ namespace ZalmeTor.RenleNex
             int varindex = DefVarCounter++;
             Variables.Add(new Variable(loop.VariableName, "0", "var") { Index = varindex, LineNumber = loop.LineNumber });
 
-            DCode.Append(new StringBuilder(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, 11)));
-            DCode.Append(new StringBuilder(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, 11)));
+            DCode.Append(new StringBuilder(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, (int)ResourceType.Value)));
+            DCode.Append(new StringBuilder(string.Format("{0}│{1}│0│0│\n", AddLocalVariableFunc.Code, (int)ResourceType.Value)));
 
             Asset ll = Assets.FirstOrDefault(p => p.AssetType == ResourceType.List && p.Name == loop.ListName);
             // A missing list is reported after both slots are declared, so DefVarCounter stays
@@ -1168,7 +1168,7 @@ namespace ZalmeTor.RenleNex
             // CommandIndex must be read before FirstLine is added, so that the end-of-loop Goto
             // lands on the foreach command itself.
             loop.CommandIndex = CCode.Count;
-            loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│{4}│{5}│0│{6}│{7}│0│", ForeachFunc.Code, 3, counter, 3, varindex, 207, ll.Index, 11));
+            loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│{4}│{5}│0│{6}│{7}│0│", ForeachFunc.Code, (int)ResourceType.LocalVariable, counter, (int)ResourceType.LocalVariable, varindex, (int)ResourceType.List, ll.Index, (int)ResourceType.Value));
             CCode.Add(loop.FirstLine);
         }
 
@@ -1215,7 +1215,7 @@ namespace ZalmeTor.RenleNex
                 // Else emits only an open-ended Goto. Its target is appended when the matching
                 // end-of-condition marker arrives, so this builder must stay referenced through
                 // JumpToEnd until then.
-                condition.JumpToEnd = new StringBuilder(string.Format("{0}│{1}│{2}│", GotoFunc.Code, 11, 7));
+                condition.JumpToEnd = new StringBuilder(string.Format("{0}│{1}│{2}│", GotoFunc.Code, (int)ResourceType.Value, 7));
                 CCode.Add(condition.JumpToEnd);
                 return;
             }
@@ -1224,7 +1224,7 @@ namespace ZalmeTor.RenleNex
                 // An else-if first emits a Goto so that the preceding branch, once it has run,
                 // jumps past this test. It then falls through to build its own validate line
                 // below.
-                condition.JumpToEnd = new StringBuilder(string.Format("{0}│{1}│{2}│", GotoFunc.Code, 11, 7));
+                condition.JumpToEnd = new StringBuilder(string.Format("{0}│{1}│{2}│", GotoFunc.Code, (int)ResourceType.Value, 7));
                 CCode.Add(condition.JumpToEnd);
             }
             if (condition.CType == ConditionType.EndOfCondition)
@@ -1325,15 +1325,15 @@ namespace ZalmeTor.RenleNex
                     //leftside
                     if (VLeft != null)
                     {
-                        GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
-                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VLeft.Index);
+                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
+                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VLeft.Index);
                     }
                     else
                     {
                         Asset asset = Assets.FirstOrDefault(p => p.Name == exp.Left);
                         if (asset != null)
                         {
-                            GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
+                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
 
                             if (asset.AssetType == ResourceType.Variable)
                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
@@ -1349,7 +1349,7 @@ namespace ZalmeTor.RenleNex
                                 if (VariableGetIndex.ContainsKey(exp.Left))
                                 {
                                     int ix = VariableGetIndex[exp.Left];
-                                    GET += string.Format("{0}│0│{1}│", 1, ix);
+                                    GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, ix);
                                 }
                                 else
                                     GET += ParserUtils.ConvertValue(exp.Left);
@@ -1362,7 +1362,7 @@ namespace ZalmeTor.RenleNex
                                 {
                                     if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
-                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                         sb_gets = FunctionGetPars(func);
                                     }
                                     else
@@ -1379,15 +1379,15 @@ namespace ZalmeTor.RenleNex
                     //rightside
                     if (VRight != null)
                     {
-                        GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
-                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VRight.Index);
+                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
+                        GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VRight.Index);
                     }
                     else
                     {
                         Asset asset = Assets.FirstOrDefault(p => p.Name == exp.Right);
                         if (asset != null)
                         {
-                            GET += string.Format("{0}│0│{1}│", 1, GCCounter = GCCounter + 1);
+                            GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter = GCCounter + 1);
                             if (asset.AssetType == ResourceType.Variable)
                                 GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
                             else
@@ -1402,7 +1402,7 @@ namespace ZalmeTor.RenleNex
                                 if (VariableGetIndex.ContainsKey(exp.Right))
                                 {
                                     int ix = VariableGetIndex[exp.Right];
-                                    GET += string.Format("{0}│0│{1}│", 1, ix);
+                                    GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, ix);
                                 }
                                 else
                                     GET += ParserUtils.ConvertValue(exp.Right);
@@ -1415,7 +1415,7 @@ namespace ZalmeTor.RenleNex
                                 {
                                     if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                     {
-                                        GET += string.Format("{0}│0│{1}│", 1, GCCounter++);
+                                        GET += string.Format("{0}│0│{1}│", (int)ResourceType.Command, GCCounter++);
                                         if (sb_gets == null)
                                             sb_gets = FunctionGetPars(func);
                                         else
@@ -1472,15 +1472,15 @@ namespace ZalmeTor.RenleNex
                 var VLeft = Variables.Where(p => p.Name == cexp).FirstOrDefault();
                 if (VLeft != null)
                 {
-                    GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│", 1, GCCounter++, 11, BValue);
-                    GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, 3, VLeft.Index);
+                    GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│", (int)ResourceType.Command, GCCounter++, (int)ResourceType.Value, BValue);
+                    GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetLocalVariableFunc.Code, (int)ResourceType.LocalVariable, VLeft.Index);
                 }
                 else
                 {
                     Asset asset = Assets.FirstOrDefault(p => p.Name == cexp);
                     if (asset != null)
                     {
-                        GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│", 1, GCCounter++, 11, BValue);
+                        GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│", (int)ResourceType.Command, GCCounter++, (int)ResourceType.Value, BValue);
                         GET_2 += string.Format("{0}│{1}│0│{2}│\n", GetPublicVariableFunc.Code, (int)asset.AssetType, asset.Index);
                         AddReference(asset);
                     }
@@ -1505,7 +1505,7 @@ namespace ZalmeTor.RenleNex
                                 //it is a get function
                                 if (func.Func.MType == MethodeType.GET || func.Func.MType == MethodeType.GetSet)
                                 {
-                                    GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│\n", 1, GCCounter++, 11, BValue);
+                                    GET_1 += string.Format("{0}│0│{1}│{2}│0│{3}│\n", (int)ResourceType.Command, GCCounter++, (int)ResourceType.Value, BValue);
                                     sb_gets = FunctionGetPars(func);
                                 }
                                 else
@@ -1550,9 +1550,9 @@ namespace ZalmeTor.RenleNex
                 // asset read was emitted, the result sits in the row just before GCCounter;
                 // otherwise res_gPos is used.
                 if (isUseGetAssetFunction)
-                    condition.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, GCCounter - 1, 11));
+                    condition.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, (int)ResourceType.Command, GCCounter - 1, (int)ResourceType.Value));
                 else
-                    condition.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, res_gPos, 11));
+                    condition.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, (int)ResourceType.Command, res_gPos, (int)ResourceType.Value));
 
                 condition.CommandIndex = CCode.Count;
                 CCode.Add(condition.FirstLine);
@@ -1562,9 +1562,9 @@ namespace ZalmeTor.RenleNex
                 // For loops the choice between res_gPos and GCCounter - 1 is the same as in the
                 // plain-condition case above.
                 if (isUseGetAssetFunction)
-                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, GCCounter - 1, 11));
+                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, (int)ResourceType.Command, GCCounter - 1, (int)ResourceType.Value));
                 else
-                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, 1, res_gPos, 11));
+                    loop.FirstLine = new StringBuilder(string.Format("{0}│{1}│0│{2}│{3}│0│", ValidateFunc.Code, (int)ResourceType.Command, res_gPos, (int)ResourceType.Value));
                 CCode.Add(loop.FirstLine);
             }
         }

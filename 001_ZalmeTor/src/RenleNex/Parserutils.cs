@@ -405,20 +405,20 @@ namespace ZalmeTor.RenleNex
                 return null;
 
             if (exp.ToLower() == "true")
-                return string.Format("{0}│0│1│",11);
+                return string.Format("{0}│0│1│", (int)ResourceType.Value);
             if (exp.ToLower() == "false")
-                return string.Format("{0}│0│0│", (int)11);
+                return string.Format("{0}│0│0│", (int)ResourceType.Value);
             if (exp.ToLower() == "null")
-                return string.Format("{0}│0│0│", (int)11);
+                return string.Format("{0}│0│0│", (int)ResourceType.Value);
             if (exp[0] == '"')
-                return string.Format("{0}│0│{1}│", (int)12, exp.Trim(new char[]{'"'}));
+                return string.Format("{0}│0│{1}│", (int)ResourceType.StringValue, exp.Trim(new char[]{'"'}));
             if (exp[0] == '#')
-                return string.Format("{0}│0│{1}│", (int)14, Utils.GetUIntByColor(Utils.GetColorByHexWithSharp(exp)));
+                return string.Format("{0}│0│{1}│", (int)ResourceType.ColorValue, Utils.GetUIntByColor(Utils.GetColorByHexWithSharp(exp)));
             if (exp.StartsWith("Vector("))
             {
                 int index = 0;
                 string vector = TextUtils.GetStringBetweenParanteses(exp, ref index);
-                return string.Format("{0}│0│{1}│", (int)13, vector);
+                return string.Format("{0}│0│{1}│", (int)ResourceType.VectorValue, vector);
             }
             else
             {
