@@ -82,7 +82,7 @@ namespace ZalmeTor.Model
             else if (usage.Property.Name == "objecs")
                 controller.objecs.type = -1;
             else
-                typeof(CA3D_CONTROLLER).GetField(usage.Property.Name).SetValue(controller, (int)0);
+                typeof(CA3D_CONTROLLER).GetField(usage.Property.Name).SetValue(controller, 0);
             MainWindow.EVNEBEX.UpdateController_CA3D(Index, SceneIndex, controller);
             AddToSaveList();
         }

@@ -88,7 +88,7 @@ namespace ZalmeTor.Model
             if (usage.Property.Name == "shell")
                 elf.shell.index = -1;
             else
-                typeof(CA3D_ELF).GetField(usage.Property.Name).SetValue(elf, (int)0);
+                typeof(CA3D_ELF).GetField(usage.Property.Name).SetValue(elf, 0);
             MainWindow.EVNEBEX.UpdateElf_CA3D(Index, SceneIndex, elf);
             AddToSaveList();
         }

@@ -159,7 +159,7 @@ namespace ZalmeTor.Model
             MainWindow.EVNEBEX.GetFont_CA3D(Index, font);
             // Every reference here is an int field named by the property, such as sindex, and is
             // reset to 0.
-            typeof(CA3D_FONT).GetField(usage.Property.Name).SetValue(font, (int)0);
+            typeof(CA3D_FONT).GetField(usage.Property.Name).SetValue(font, 0);
             MainWindow.EVNEBEX.UpdateFont_CA3D(Index, FilePath, font);
             AddToSaveList();
         }

@@ -519,8 +519,8 @@ namespace ZalmeTor.Source
             // Engine slots 21 and 22 must match the VideoTexture and RenderTexture entries. Each
             // is filled 640 by 480 with opaque dark grey (30,30,30). This must run after the Load
             // calls above.
-            MainWindow.EVNEBEX.FillTexture_CA3D(21, (int)640, (int)480, (int)Utils.GetUIntByColor(Color.FromArgb(255,30,30,30)));
-            MainWindow.EVNEBEX.FillTexture_CA3D(22, (int)640, (int)480, (int)Utils.GetUIntByColor(Color.FromArgb(255, 30, 30, 30)));
+            MainWindow.EVNEBEX.FillTexture_CA3D(21, 640, 480, (int)Utils.GetUIntByColor(Color.FromArgb(255,30,30,30)));
+            MainWindow.EVNEBEX.FillTexture_CA3D(22, 640, 480, (int)Utils.GetUIntByColor(Color.FromArgb(255, 30, 30, 30)));
         }
 
         /// <summary>
