@@ -131,7 +131,7 @@ namespace ZalmeTor.Controls
 
             // Only the second mode entry (index 1) turns on free mode. Any other index, including
             // -1, turns it off.
-            camera.freemo = cbxCamModeTy.SelectedIndex == 1 ? true : false;
+            camera.freemo = cbxCamModeTy.SelectedIndex == 1;
         }
         
         private void GetAnimateValues()
