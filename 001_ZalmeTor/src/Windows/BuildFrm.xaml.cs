@@ -26,7 +26,6 @@ namespace ZalmeTor.Windows
     {
         Game game;
         bool accept = false;
-        bool exeBuildFailed = false;
         public BuildFrm()
         {
             InitializeComponent();
@@ -376,8 +375,7 @@ namespace ZalmeTor.Windows
             prgTotalBuild.Maximum = buildtargetcount;
             if (game.BuildForWindows)
             {
-                BuildEXE();
-                if (exeBuildFailed)
+                if (!BuildEXE())
                     return;
                 prgTotalBuild.Value++;
                 Utils.UpdateUI();
@@ -580,10 +578,12 @@ namespace ZalmeTor.Windows
             tbxLog.ScrollToEnd();
             Utils.UpdateUI();
         }
-        void BuildEXE()
+        /// <summary>
+        /// Returns false when a step failed; the error has then been reported.
+        /// </summary>
+        bool BuildEXE()
         {
             bool iconcreated = false;
-            exeBuildFailed = false;
             prgItemBuild.Value = 0;
             // There are six steps: runtime files, icon, Data folder, resources, and the shortcut
             // counted as two.
@@ -667,7 +667,8 @@ namespace ZalmeTor.Windows
                 LogSuccess();
             }
             catch (Exception exc)
-            { exeBuildFailed = true; ErrorHandler.Handle(exc, true); }
+            { ErrorHandler.Handle(exc, true); return false; }
+            return true;
         }
 
         private void BtnAndDeleteKey_Click(object sender, RoutedEventArgs e)
