@@ -586,22 +586,11 @@ namespace CA3DCLR
         }
 
         /// <summary>
-        /// Any exception from the native save, including corrupted-state exceptions, is rethrown,
-        /// so the caller sees that the save failed.
+        /// An exception from the native save reaches the caller, so it sees that the save failed.
         /// </summary>
-        [HandleProcessCorruptedStateExceptions]
         public unsafe void Save_CA3D(int idx, int sidx, int type, string filepath)
         {
-
-            try
-            {
-                Save(idx, sidx, type, StringToWChar(filepath));
-            }
-            catch
-            {
-                throw;
-            }
-
+            Save(idx, sidx, type, StringToWChar(filepath));
         }
 
         public unsafe void UpdateAssetName_CA3D(int idx, int sidx, int type, string name)
