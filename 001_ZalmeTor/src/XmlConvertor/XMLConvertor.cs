@@ -195,10 +195,17 @@ public static class XMLConvertor {
         }
 
         /// <summary>
+        /// Attribute text for a field value, with quotes, ampersands and angle brackets escaped.
+        /// </summary>
+        private static string ConvertType(object item, Xml.Map map) {
+            return System.Security.SecurityElement.Escape(FieldText(item, map));
+        }
+
+        /// <summary>
         /// Turns a field value into attribute text. Floats are checked before the map type and
         /// are written in the invariant culture, without group separators.
         /// </summary>
-        private static string ConvertType(object item, Xml.Map map) {
+        private static string FieldText(object item, Xml.Map map) {
             
             if(item.GetType()== typeof(float)) return ((float)item).ToString(System.Globalization.CultureInfo.InvariantCulture);
             switch (map.Type) {
@@ -306,7 +313,7 @@ public static class XMLConvertor {
                 // Values are compared by their text form, so two values that print the same count
                 // as unchanged. A field holding null would throw here.
                 if (info.GetValue(DefaultScreen).ToString() != value.ToString()) {
-                    Tags += $" {item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, item.Value))}\"";
+                    Tags += $" {item.Value.Name}=\"{ConvertType(value, item.Value)}\"";
                 }
             }
 
@@ -332,7 +339,7 @@ public static class XMLConvertor {
                 // Here "source" is the default sample and "destination" is the real control.
                 // Swapping the two arguments would write the default's values instead.
                 if (info.GetValue(source).ToString() != value.ToString()) {
-                    Tags +=  $" {item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, item.Value))}\"";
+                    Tags +=  $" {item.Value.Name}=\"{ConvertType(value, item.Value)}\"";
                 }
             }
             return Tags;
@@ -356,7 +363,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultKeyboard).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -376,7 +383,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultMouse).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -396,7 +403,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultTimer).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -422,7 +429,7 @@ public static class XMLConvertor {
 
                     if (info.GetValue(DefaultAnimate).ToString() != value.ToString())
                     {
-                        Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                        Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                     }
                 }
                 Code.AppendLine($"<Animate{Tags} />");
@@ -443,7 +450,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultText).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -462,7 +469,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultTextBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -480,7 +487,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultListBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -498,7 +505,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultComboBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<ComboBox{Tags} />");
@@ -516,7 +523,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultVideoCtrl).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<Video{Tags} />");
@@ -534,7 +541,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultImage).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -553,7 +560,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultButton).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -574,7 +581,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultCheckBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
              Code.AppendLine($"<CheckBox{Tags} />");
@@ -592,7 +599,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultOnOff).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<OnOff{Tags} />");
@@ -610,7 +617,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultLink).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<Link{Tags} />");
@@ -629,7 +636,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultProgressbar).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -647,7 +654,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultSlider).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<Slider{Tags} />");
@@ -664,7 +671,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultJoystick).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
             Code.AppendLine($"<Joystick{Tags} />");
@@ -683,7 +690,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultSound).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
@@ -706,7 +713,7 @@ public static class XMLConvertor {
                 object value = info.GetValue(ctr);
 
                 if (info.GetValue(DefaultViewBox).ToString() != value.ToString()) {
-                    Tags += $" {map_item.Value.Name}=\"{System.Security.SecurityElement.Escape(ConvertType(value, map_item.Value))}\"";
+                    Tags += $" {map_item.Value.Name}=\"{ConvertType(value, map_item.Value)}\"";
                 }
             }
 
