@@ -92,7 +92,7 @@ namespace ZalmeTor.Source
                 fs?.Close();
                 NeedSaveAs = need_save_as;
                 CurrentFile = fname;
-                BinaryFormatter bf = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter { Binder = new ProjectFileBinder() };
                 fs = new FileStream(CurrentFile, FileMode.Open, FileAccess.Read);
                 FileName = Path.GetFileNameWithoutExtension(CurrentFile);
 
@@ -930,7 +930,7 @@ namespace ZalmeTor.Source
                 List<Asset> references = null;
                 try
                 {
-                    BinaryFormatter bf = new BinaryFormatter();
+                    BinaryFormatter bf = new BinaryFormatter { Binder = new ProjectFileBinder() };
                     fs = new FileStream(dlg.FileName, FileMode.Open);
                     OpenInfo = (Hashtable)bf.Deserialize(fs);
 
