@@ -712,7 +712,7 @@ namespace ZalmeTor.Xml {
                         c.type = (int)temp;
                     }
                 var filesou = App.MainWin.resources.GetSoundFileList().Where(p => p != null && p.Name == sou.File).FirstOrDefault();
-                if ( filesou != null ) c.sidx = filesou.Index;
+                if ( filesou != null ) c.sndidx = filesou.Index;
                 ass.SetClass(new Source.TagClass(c));
             }
         }
