@@ -259,6 +259,8 @@ namespace ZalmeTor.Controls
                     {
                         screen = true;
                         UnselectLevelObjects(false);
+                        // The deleted level is no longer current; the view falls back to screen 0.
+                        CurrentLevel = null;
                         SetCurrentScreen(wnd.resources.GetScreen(0),false);
                     }
                     Loaded = true;
