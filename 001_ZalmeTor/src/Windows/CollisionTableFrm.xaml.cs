@@ -94,15 +94,16 @@ namespace ZalmeTor.Windows
         {
             try
             {
-                // The stored list is rebuilt from scratch in on-screen row order. Any row without
-                // a first group, second group or action stops the loop and returns.
+                // The stored list is rebuilt from scratch in on-screen row order. A row without a
+                // first group, second group or action is left out, as the blank row shown for an
+                // empty table is.
                 CurrentLevel.level.colidx.Clear();
 
                 foreach (CollisionCtrl _item in stkCollision.Children)
                 {
                     if (_item.cbxFirstObject.SelectedItem == null || _item.cbxSecondObject.SelectedItem == null ||
                         _item.cbxAction.SelectedObject == null)
-                        return;
+                        continue;
                     CurrentLevel.level.colidx.Add(new CA3D_COLLISIONINDEX((int)_item.cbxFirstObject.SelectedValue, (int)_item.cbxSecondObject.SelectedValue,
                         _item.cbxAction.SelectedObject.Index));
                 }
