@@ -856,12 +856,13 @@ namespace ZalmeTor
 
         /// <summary>
         /// Runs the game in the scene. Entering the game scene leaves the game state at Stop, in
-        /// which the game takes no mouse input, so it is started as well.
+        /// which the game takes no mouse input, so it is started as well. When the scene stays
+        /// out of the game, as it does when the actions have errors, nothing is started.
         /// </summary>
         private void MitPlay_Click(object sender, RoutedEventArgs e)
         {
             scene.SetSceneState(SceneState.Game);
-            scene.SetGameState(GameState.Start);
+            if (scene.GetCurrentScene() == SceneState.Game) scene.SetGameState(GameState.Start);
         }
 
         /// <summary>

@@ -166,11 +166,18 @@ namespace ZalmeTor.Controls
                     else
                         Directory.CreateDirectory(dir);
 
-                    // If the actions have errors, this returns before anything is saved or
-                    // launched. Scene is already Game and the editor timer is stopped, so the view
-                    // stays in the game state with no launcher.
+                    // If the actions have errors, nothing is saved or launched, and the editor goes
+                    // back to the Screen scene the way Stop takes it there.
                     if (BuildFrm.CheckActionErrorInBackground())
-                    { NotifyCenter.ShowMainError("Error_ActionsHasError", DisplayTime.Long); return; }
+                    {
+                        NotifyCenter.ShowMainError("Error_ActionsHasError", DisplayTime.Long);
+                        btnScr.IsEnabled = true;
+                        btnObj.IsEnabled = true;
+                        btnLvl.IsEnabled = true;
+                        SetSceneState(SceneState.Screen, false, false);
+                        RenderStart();
+                        return;
+                    }
                     // The engine data is saved into the build folder before the resources are
                     // copied next to it, so the launcher loads from one complete folder.
                     MainWindow.EVNEBEX.SaveInit_CA3D(dir + "\\");
