@@ -171,11 +171,7 @@ namespace ZalmeTor.Controls
                     if (BuildFrm.CheckActionErrorInBackground())
                     {
                         NotifyCenter.ShowMainError("Error_ActionsHasError", DisplayTime.Long);
-                        btnScr.IsEnabled = true;
-                        btnObj.IsEnabled = true;
-                        btnLvl.IsEnabled = true;
-                        SetSceneState(SceneState.Screen, false, false);
-                        RenderStart();
+                        BackToScreenScene();
                         return;
                     }
                     // The engine data is saved into the build folder before the resources are
@@ -244,13 +240,8 @@ namespace ZalmeTor.Controls
                 CLauncher?.Dispose();
                 borLaunch.Child = null;
                 CLauncher = null;
-                btnScr.IsEnabled = true;
-                btnObj.IsEnabled = true;
-                btnLvl.IsEnabled = true;
-                // After the game stops, the editor always goes back to the Screen scene. The
-                // buttons are enabled again first because the Game case disabled them.
-                SetSceneState(SceneState.Screen, false, false);
-                RenderStart();
+                // After the game stops, the editor always goes back to the Screen scene.
+                BackToScreenScene();
                 return;
             }
             // Pause pauses the launcher through this branch.
@@ -258,6 +249,18 @@ namespace ZalmeTor.Controls
                 CLauncher?.Start();
             else if (State == GameState.Pause)
                 CLauncher?.Pause();
+        }
+        /// <summary>
+        /// Leaves the game scene for the Screen scene. The buttons are enabled again first because
+        /// the Game case disabled them.
+        /// </summary>
+        void BackToScreenScene()
+        {
+            btnScr.IsEnabled = true;
+            btnObj.IsEnabled = true;
+            btnLvl.IsEnabled = true;
+            SetSceneState(SceneState.Screen, false, false);
+            RenderStart();
         }
         /// <summary>
         /// In the game preview the launcher renders the file, and in every other scene the editor
